@@ -1,0 +1,5 @@
+namespace QuaviNia.XTime.Shop.Localization;
+
+public class ShopResource
+{
+}

@@ -1,0 +1,41 @@
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+
+namespace QuaviNia.XTime.Shop.Tests;
+
+/// <summary>The started host on its own SQLite file; requests are sent as a user of appsettings.json.</summary>
+public class ShopFactory : WebApplicationFactory<Program>
+{
+    public const string Admin = "admin-token", Alice = "alice-token", Bob = "bob-token";
+
+    protected override void ConfigureWebHost(IWebHostBuilder builder) =>
+        builder.UseSetting("ConnectionStrings:Default", $"Data Source={Path.Combine(Path.GetTempPath(), $"shop-{Guid.NewGuid():N}.db")}");
+
+    public HttpClient As(string token)
+    {
+        var client = CreateClient();
+        if (token != null) client.DefaultRequestHeaders.Authorization = new("Bearer", token);
+        return client;
+    }
+}
+
+public static class ResponseExtensions
+{
+    /// <summary>Asserts a success status and reads the JSON answer.</summary>
+    public static async Task<JsonElement> Json(this Task<HttpResponseMessage> request)
+    {
+        var response = await request;
+        var body = await response.Content.ReadAsStringAsync();
+        Assert.True(response.IsSuccessStatusCode, $"{(int)response.StatusCode}: {body}");
+        return body.Length == 0 ? default : JsonDocument.Parse(body).RootElement.Clone();
+    }
+
+    /// <summary>Asserts the given status and answers the body.</summary>
+    public static async Task<string> Status(this Task<HttpResponseMessage> request, HttpStatusCode status)
+    {
+        var response = await request;
+        var body = await response.Content.ReadAsStringAsync();
+        Assert.True(response.StatusCode == status, $"{(int)response.StatusCode}: {body}");
+        return body;
+    }
+}
