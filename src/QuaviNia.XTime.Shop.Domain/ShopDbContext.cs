@@ -6,9 +6,19 @@ namespace QuaviNia.XTime.Shop;
 public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(options)
 {
     public DbSet<Supplier> Suppliers => Set<Supplier>();
+    public DbSet<ShopGoods> Goods => Set<ShopGoods>();
+    public DbSet<ShopGoodsSku> GoodsSkus => Set<ShopGoodsSku>();
+    public DbSet<ShopGoodsCollect> GoodsCollects => Set<ShopGoodsCollect>();
+
+    protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
+    {
+        // SQLite has no decimal type: amounts are stored as REAL so that they can be compared and summed in queries.
+        configurationBuilder.Properties<decimal>().HaveConversion<double>();
+    }
 
     protected override void OnModelCreating(ModelBuilder modelBuilder)
     {
         modelBuilder.Entity<Supplier>().HasIndex(x => x.Code).IsUnique();
+        modelBuilder.Entity<ShopGoodsSku>().HasIndex(x => x.Code).IsUnique();
     }
 }

@@ -15,8 +15,7 @@ public class SupplierAdminAppService(ShopDbContext db) : ApplicationService, ISu
         var query = db.Suppliers
             .WhereIf(!string.IsNullOrWhiteSpace(input.Name), x => x.Name.Contains(input.Name))
             .WhereIf(!string.IsNullOrWhiteSpace(input.Code), x => x.Code.Contains(input.Code));
-        var items = await query.OrderByDescending(x => x.CreationTime).PageBy(input.SkipCount, input.MaxResultCount).ToListAsync();
-        return new PagedResultDto<GetSupplierPageResponseDto>(await query.CountAsync(), items.Adapt<List<GetSupplierPageResponseDto>>());
+        return await query.OrderByDescending(x => x.CreationTime).ToPagedResultAsync<SupplierEntity, GetSupplierPageResponseDto>(input);
     }
 
     public async Task<CreateSupplierResponseDto> CreateSupplierAsync(CreateSupplierRequestDto input)
