@@ -9,6 +9,9 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
     public DbSet<ShopGoods> Goods => Set<ShopGoods>();
     public DbSet<ShopGoodsSku> GoodsSkus => Set<ShopGoodsSku>();
     public DbSet<ShopGoodsCollect> GoodsCollects => Set<ShopGoodsCollect>();
+    public DbSet<ShopTotalOrder> TotalOrders => Set<ShopTotalOrder>();
+    public DbSet<ShopOrder> Orders => Set<ShopOrder>();
+    public DbSet<ShopOrderGoods> OrderGoods => Set<ShopOrderGoods>();
 
     protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
     {

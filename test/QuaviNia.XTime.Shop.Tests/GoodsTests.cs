@@ -4,17 +4,7 @@ public class GoodsTests(ShopFactory factory) : IClassFixture<ShopFactory>
 {
     private readonly HttpClient _admin = factory.As(ShopFactory.Admin);
 
-    /// <summary>Creates a supplier and an item with the given SKU codes (price 10, stock 5 each).</summary>
-    private async Task<JsonElement> CreateGoodsAsync(string name, bool listed, params string[] codes)
-    {
-        var supplier = await _admin.PostAsJsonAsync("api/shop/admin/supplier", new { name, code = "SUP-" + Guid.NewGuid() }).Json();
-        var goods = await _admin.PostAsJsonAsync("api/shop/admin/goods", new
-        {
-            supplierId = supplier.GetProperty("id").GetGuid(), name, introduce = "<p>" + name + "</p>",
-            status = listed ? 1 : 0, skus = codes.Select(c => new { code = c, specName = "std", price = 10m, stock = 5 })
-        }).Json();
-        return await _admin.GetAsync($"api/shop/admin/goods/{goods.GetProperty("id")}").Json();
-    }
+    private Task<JsonElement> CreateGoodsAsync(string name, bool listed, params string[] codes) => factory.CreateGoodsAsync(name, listed, codes);
 
     [Fact]
     public async Task Staff_keep_the_catalog()

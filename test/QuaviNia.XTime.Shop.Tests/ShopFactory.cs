@@ -17,6 +17,19 @@ public class ShopFactory : WebApplicationFactory<Program>
         if (token != null) client.DefaultRequestHeaders.Authorization = new("Bearer", token);
         return client;
     }
+
+    /// <summary>As admin: a new supplier and an item under it with the given SKU codes (price 10, stock 5 each); answers the item's detail.</summary>
+    public async Task<JsonElement> CreateGoodsAsync(string name, bool listed, params string[] codes)
+    {
+        var admin = As(Admin);
+        var supplier = await admin.PostAsJsonAsync("api/shop/admin/supplier", new { name, code = "SUP-" + Guid.NewGuid() }).Json();
+        var goods = await admin.PostAsJsonAsync("api/shop/admin/goods", new
+        {
+            supplierId = supplier.GetProperty("id").GetGuid(), name, introduce = "<p>" + name + "</p>",
+            status = listed ? 1 : 0, skus = codes.Select(c => new { code = c, specName = "std", price = 10m, stock = 5 })
+        }).Json();
+        return await admin.GetAsync($"api/shop/admin/goods/{goods.GetProperty("id")}").Json();
+    }
 }
 
 public static class ResponseExtensions
