@@ -12,6 +12,9 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
     public DbSet<ShopTotalOrder> TotalOrders => Set<ShopTotalOrder>();
     public DbSet<ShopOrder> Orders => Set<ShopOrder>();
     public DbSet<ShopOrderGoods> OrderGoods => Set<ShopOrderGoods>();
+    public DbSet<ShopAfterSalesOrder> AfterSalesOrders => Set<ShopAfterSalesOrder>();
+    public DbSet<ShopOrderGoodsReview> OrderGoodsReviews => Set<ShopOrderGoodsReview>();
+    public DbSet<ShopTotalOrderInvoice> TotalOrderInvoices => Set<ShopTotalOrderInvoice>();
 
     protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
     {
@@ -23,5 +26,6 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
     {
         modelBuilder.Entity<Supplier>().HasIndex(x => x.Code).IsUnique();
         modelBuilder.Entity<ShopGoodsSku>().HasIndex(x => x.Code).IsUnique();
+        modelBuilder.Entity<ShopOrderGoodsReview>().HasIndex(x => x.OrderGoodsId).IsUnique();
     }
 }

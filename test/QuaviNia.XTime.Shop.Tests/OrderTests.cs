@@ -15,13 +15,6 @@ public class OrderTests(ShopFactory factory) : IClassFixture<ShopFactory>
         (await factory.As(null).PostAsJsonAsync("api/shop/public/goods/goods-sku", new { skuIds = new[] { skuId } }).Json())
             .GetProperty("goods")[0].GetProperty("skus")[0].GetProperty("stock").GetInt32();
 
-    private Task<JsonElement> OrderAsync(HttpClient client, params (Guid SkuId, int Quantity)[] lines) =>
-        client.PostAsJsonAsync(Url + "total-order", new
-        {
-            receiverName = "Alice", receiverPhone = "555", address = "1 Road",
-            lines = lines.Select(x => new { skuId = x.SkuId, quantity = x.Quantity })
-        }).Json();
-
     private Task<JsonElement> CallbackAsync(string appId, JsonElement pay) =>
         factory.As(null).PostAsJsonAsync($"{Url}pay-callback/{appId}", new { tradeNo = pay.GetProperty("tradeNo").GetString() }).Json();
 
@@ -34,7 +27,7 @@ public class OrderTests(ShopFactory factory) : IClassFixture<ShopFactory>
         Assert.Equal(30m, preview.GetProperty("totalAmount").GetDecimal());
         Assert.Equal(5, await StockAsync(Sku(tea)));
 
-        var order = await OrderAsync(_alice, (Sku(tea), 2), (Sku(rice), 1));
+        var order = await factory.OrderAsync(ShopFactory.Alice, (Sku(tea), 2), (Sku(rice), 1));
         var id = order.GetProperty("id").GetGuid();
         Assert.Equal(2, order.GetProperty("orders").GetArrayLength());
         Assert.Equal(30m, order.GetProperty("totalAmount").GetDecimal());
@@ -59,7 +52,7 @@ public class OrderTests(ShopFactory factory) : IClassFixture<ShopFactory>
     public async Task Paid_order_is_shipped_and_received()
     {
         var oil = await factory.CreateGoodsAsync("Oil", true, "O-OIL");
-        var id = (await OrderAsync(_alice, (Sku(oil), 1))).GetProperty("id").GetGuid();
+        var id = (await factory.OrderAsync(ShopFactory.Alice, (Sku(oil), 1))).GetProperty("id").GetGuid();
         var pay = await _alice.PostAsJsonAsync(Url + "total-order/order-pay-info", new { totalOrderId = id, appId = "baofu" }).Json();
         factory.Services.GetRequiredService<PaymentStandIn>().MarkPaid(pay.GetProperty("tradeNo").GetString());
         Assert.False((await CallbackAsync("wx", pay)).GetProperty("success").GetBoolean());
@@ -94,7 +87,7 @@ public class OrderTests(ShopFactory factory) : IClassFixture<ShopFactory>
     public async Task Admin_handles_orders_and_customers_see_only_their_own()
     {
         var soap = await factory.CreateGoodsAsync("Soap", true, "O-SOAP");
-        var id = (await OrderAsync(_alice, (Sku(soap), 2))).GetProperty("id").GetGuid();
+        var id = (await factory.OrderAsync(ShopFactory.Alice, (Sku(soap), 2))).GetProperty("id").GetGuid();
         var bob = factory.As(ShopFactory.Bob);
         await bob.GetAsync($"{Url}total-order/{id}").Status(HttpStatusCode.Forbidden);
         await bob.PutAsJsonAsync($"{Url}total-order/status/{id}", new { status = 4 }).Status(HttpStatusCode.Forbidden);

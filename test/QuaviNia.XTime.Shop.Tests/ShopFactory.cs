@@ -1,5 +1,7 @@
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+using QuaviNia.Payment;
 
 namespace QuaviNia.XTime.Shop.Tests;
 
@@ -29,6 +31,30 @@ public class ShopFactory : WebApplicationFactory<Program>
             status = listed ? 1 : 0, skus = codes.Select(c => new { code = c, specName = "std", price = 10m, stock = 5 })
         }).Json();
         return await admin.GetAsync($"api/shop/admin/goods/{goods.GetProperty("id")}").Json();
+    }
+
+    /// <summary>As the customer: a total order for the given SKU lines; answers the order.</summary>
+    public Task<JsonElement> OrderAsync(string token, params (Guid SkuId, int Quantity)[] lines) =>
+        As(token).PostAsJsonAsync("api/shop/app/orders/total-order", new
+        {
+            receiverName = "Alice", receiverPhone = "555", address = "1 Road",
+            lines = lines.Select(x => new { skuId = x.SkuId, quantity = x.Quantity })
+        }).Json();
+
+    /// <summary>Pays a total order: a WeChat payment, marked paid at the stand-in, then the provider's callback.</summary>
+    public async Task PayAsync(string token, Guid totalOrderId)
+    {
+        var pay = await As(token).PostAsJsonAsync("api/shop/app/orders/total-order/wechat-order", new { totalOrderId }).Json();
+        Services.GetRequiredService<PaymentStandIn>().MarkPaid(pay.GetProperty("tradeNo").GetString());
+        await As(null).PostAsJsonAsync("api/shop/app/orders/pay-callback/wx", new { tradeNo = pay.GetProperty("tradeNo").GetString() }).Json();
+    }
+
+    /// <summary>As admin: ships every sub-order of a paid total order.</summary>
+    public async Task ShipAsync(string token, Guid totalOrderId)
+    {
+        var total = await As(token).GetAsync($"api/shop/app/orders/total-order/{totalOrderId}").Json();
+        foreach (var order in total.GetProperty("orders").EnumerateArray())
+            await As(Admin).PutAsJsonAsync($"api/shop/admin/orders/status/{order.GetProperty("id")}", new { status = 2, logisticsCompany = "SF", logisticsNo = "SF" + order.GetProperty("orderNo") }).Json();
     }
 }
 

@@ -22,6 +22,4 @@ public class ShopGoodsSkuReviewsPageRequestDto : PagedAndSortedResultRequestDto
     public Guid SkuId { get; set; }
 }
 
-public class ShopGoodsSkuReviewsPageResponseDto
-{
-}
+public class ShopGoodsSkuReviewsPageResponseDto : PagedResultDto<Shop.Dto.ShopOrderGoodsReviews.ShopOrderGoodsReviewsResponseDto> { }

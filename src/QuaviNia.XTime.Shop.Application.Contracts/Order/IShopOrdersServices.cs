@@ -1,5 +1,9 @@
 using QuaviNia.XTime.Shop.Order.Dto.Admin;
+using QuaviNia.XTime.Shop.Shop.Dto.Logistic;
+using QuaviNia.XTime.Shop.Shop.Dto.ShopAfterSalesOrder;
 using QuaviNia.XTime.Shop.Shop.Dto.ShopOrder;
+using QuaviNia.XTime.Shop.Shop.Dto.ShopOrderGoodsReviews;
+using QuaviNia.XTime.Shop.Shop.Dto.ShopTotalOrderInvoice;
 using Volo.Abp.Application.Dtos;
 using Volo.Abp.Application.Services;
 
@@ -32,4 +36,43 @@ public interface IShopOrdersAdminAppService : IApplicationService
     Task UpdateOrderAddressAsync(Guid id, UpdateOrderAddressRequestDto input);
     Task<OrdersDto> GetOrderAsync(Guid id);
     Task<string> CloseOrderAsync(Guid id);
+}
+
+public interface IShopAfterSalesOrdersAppService : IApplicationService
+{
+    Task<CreateShopAfterSalesOrderResponseDto> CreateShopAfterSalesOrderAsync(CreateShopAfterSalesOrderRequestDto input);
+    Task<OrderGoodRefundMoneyResponseDto> OrderGoodRefundMoneyAsync(OrderGoodRefundMoneyRequestDto input);
+    Task<PagedResultDto<AfterSalesOrderPageResponseDto>> GetAfterSalesOrderPageAsync(AfterSalesOrderPageRequestDto input);
+    Task<AfterSalesOrderResponseDto> GetAfterSalesOrdersAsync(Guid id);
+    Task<AfterSaleStatusChangeResponseDto> AfterSaleStatusChangeAsync(Guid id, AfterSaleStatusChangeRequestDto input);
+    Task<AfterSaleTypeResponseDto> GetAfterSaleTypeAsync(AfterSaleTypeRequestDto input);
+    Task<List<AfterSaleGoodsStatusResponseDto>> GetAfterSaleGoodsStatusAsync(AfterSaleGoodsStatusRequestDto input);
+    Task<List<AfterSalesReasonResponseDto>> GetAfterSalesReasonAsync(AfterSalesReasonRequestDto input);
+}
+
+public interface IShopOrderGoodsReviewsAppService : IApplicationService
+{
+    Task<CreateShopOrderGoodsReviewsResponseDto> CreateShopOrderGoodsReviewsAsync(CreateShopOrderGoodsReviewsRequestDto input);
+    Task<PagedResultDto<ShopOrderGoodsReviewsPageResponseDto>> ShopOrderGoodsReviewsPageAsync(ShopOrderGoodsReviewsPageRequestDto input);
+    Task<ShopOrderGoodsReviewsResponseDto> GetShopOrderGoodsReviewsAsync(Guid id);
+    Task<ChangeShopOrderGoodsReviewsResponseDto> ChangeShopOrderGoodsReviewsAsync(Guid id, ChangeShopOrderGoodsReviewsRequestDto input);
+    Task<PagedResultDto<ShopOrderGoodsNotReviewsPageResponseDto>> ShopOrderGoodsNotReviewsPageAsync(ShopOrderGoodsNotReviewsPageRequestDto input);
+}
+
+public interface IShopOrderLogisticAppService : IApplicationService
+{
+    Task<GetLogisticResponseDto> GetShopOrderLogistic(GetLogisticRequestDto input);
+    Task<List<GetShopOrderLogisticResponseDto>> GetTotalOrderLogisticAsync(Guid id);
+    Task<GetShopOrderLogisticResponseDto> GetAfterSaleOrderLogisticAsync(GetAfterSaleOrderLogisticRequestDto input);
+    Task<PagedResultDto<GetLogisticsPageResponseDto>> GetLogisticsPageAsync(GetLogisticsPageRequestDto input);
+}
+
+public interface IShopTotalOrderInvoicesAppService : IApplicationService
+{
+    Task<ShopTotalOrderInvoiceResponseDto> ShopTotalOrderInvoiceAsync(ShopTotalOrderInvoiceRequestDto input);
+    Task<ShopTotalOrderInvoiceAmountResponseDto> ShopTotalOrderInvoiceAmountAsync(ShopTotalOrderInvoiceAmountRequestDto input);
+    Task<UpdateShopTotalOrderInvoiceResponseDto> UpdateShopTotalOrderInvoiceAsync(Guid id, UpdateShopTotalOrderInvoiceRequestDto input);
+    Task<UpdateShopTotalOrderInvoiceStatusResponseDto> UpdateShopTotalOrderInvoiceStatusAsync(Guid id, UpdateShopTotalOrderInvoiceStatusRequestDto input);
+    Task<PagedResultDto<ShopTotalOrderInvoicePageResponseDto>> ShopTotalOrderInvoicePageAsync(ShopTotalOrderInvoicePageRequestDto input);
+    Task<ShopTotalOrderInvoiceInfoResponseDto> ShopTotalOrderInvoiceInfoAsync(Guid id);
 }

@@ -31,6 +31,10 @@ public class ShopGoodsPublicAppService(ShopDbContext db) : ApplicationService, I
         return (await db.FindGoodsAsync(sku.GoodsId, true)).Adapt<GoodsDetailDto>();
     }
 
-    public Task<ShopGoodsSkuReviewsPageResponseDto> ShopGoodsSkuReviewsPageAsync(ShopGoodsSkuReviewsPageRequestDto input) =>
-        throw new NotImplementedException();
+    public async Task<ShopGoodsSkuReviewsPageResponseDto> ShopGoodsSkuReviewsPageAsync(ShopGoodsSkuReviewsPageRequestDto input)
+    {
+        var page = await db.OrderGoodsReviews.Where(x => x.SkuId == input.SkuId).OrderByDescending(x => x.CreationTime)
+            .ToPagedResultAsync<ShopOrderGoodsReview, Shop.Dto.ShopOrderGoodsReviews.ShopOrderGoodsReviewsResponseDto>(input);
+        return new ShopGoodsSkuReviewsPageResponseDto { TotalCount = page.TotalCount, Items = page.Items };
+    }
 }

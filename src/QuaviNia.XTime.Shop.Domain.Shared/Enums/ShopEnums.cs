@@ -17,3 +17,37 @@ public enum OrderStatus
     Cancelled = 4,
     Closed = 5
 }
+
+/// <summary>售后类型</summary>
+public enum AfterSaleType
+{
+    RefundOnly = 0,
+    ReturnAndRefund = 1
+}
+
+/// <summary>售后货物状态</summary>
+public enum AfterSaleGoodsStatus
+{
+    NotReceived = 0,
+    Received = 1
+}
+
+/// <summary>售后单状态</summary>
+public enum AfterSaleStatus
+{
+    Pending = 0,
+    Agreed = 1,
+    Refused = 2,
+    ReturnShipped = 3,
+    GoodsReceived = 4,
+    Refunded = 5
+}
+
+/// <summary>发票状态</summary>
+public enum InvoiceStatus
+{
+    Pending = 0,
+    Issued = 1,
+    Refused = 2,
+    Cancelled = 3
+}

@@ -50,4 +50,54 @@ public class ShopOrderGoods
     public string SpecName { get; set; }
     public decimal Price { get; set; }
     public int Quantity { get; set; }
+    public int RefundedQuantity { get; set; }
+    public decimal RefundAmount { get; set; }
+}
+
+public class ShopAfterSalesOrder
+{
+    public Guid Id { get; set; }
+    public Guid UserId { get; set; }
+    public string AfterSaleNo { get; set; }
+    public Guid OrderGoodsId { get; set; }
+    public ShopOrderGoods OrderGoods { get; set; }
+    public int Quantity { get; set; }
+    public decimal RefundMoney { get; set; }
+    public AfterSaleType Type { get; set; }
+    public AfterSaleGoodsStatus GoodsStatus { get; set; }
+    public AfterSaleStatus Status { get; set; }
+    public string Reason { get; set; }
+    public string Description { get; set; }
+    public string ReturnLogisticsCompany { get; set; }
+    public string ReturnLogisticsNo { get; set; }
+    public DateTime? ReturnTime { get; set; }
+    public DateTime CreationTime { get; set; } = DateTime.Now;
+}
+
+public class ShopOrderGoodsReview
+{
+    public Guid Id { get; set; }
+    public Guid UserId { get; set; }
+    public string UserName { get; set; }
+    public Guid OrderGoodsId { get; set; }
+    public Guid SkuId { get; set; }
+    public string GoodsName { get; set; }
+    public string SpecName { get; set; }
+    public int Score { get; set; }
+    public string Content { get; set; }
+    public string FollowUpContent { get; set; }
+    public DateTime? FollowUpTime { get; set; }
+    public DateTime CreationTime { get; set; } = DateTime.Now;
+}
+
+public class ShopTotalOrderInvoice
+{
+    public Guid Id { get; set; }
+    public Guid UserId { get; set; }
+    public Guid TotalOrderId { get; set; }
+    public string Title { get; set; }
+    public string TaxNumber { get; set; }
+    public decimal Amount { get; set; }
+    public InvoiceStatus Status { get; set; }
+    public DateTime CreationTime { get; set; } = DateTime.Now;
 }
