@@ -15,6 +15,10 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
     public DbSet<ShopAfterSalesOrder> AfterSalesOrders => Set<ShopAfterSalesOrder>();
     public DbSet<ShopOrderGoodsReview> OrderGoodsReviews => Set<ShopOrderGoodsReview>();
     public DbSet<ShopTotalOrderInvoice> TotalOrderInvoices => Set<ShopTotalOrderInvoice>();
+    public DbSet<ShopCoupon> Coupons => Set<ShopCoupon>();
+    public DbSet<ShopUserCoupon> UserCoupons => Set<ShopUserCoupon>();
+    public DbSet<ShopMarketing> Marketings => Set<ShopMarketing>();
+    public DbSet<ShopMarketingConfig> MarketingConfigs => Set<ShopMarketingConfig>();
 
     protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
     {

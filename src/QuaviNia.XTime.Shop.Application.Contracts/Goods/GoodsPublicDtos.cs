@@ -15,6 +15,7 @@ public class ShopGoodsBySKURequestDto
 public class ShopGoodsBySKUResponseDto
 {
     public List<GoodsDetailDto> Goods { get; set; }
+    public decimal? ActivityPrice { get; set; }
 }
 
 public class ShopGoodsSkuReviewsPageRequestDto : PagedAndSortedResultRequestDto

@@ -24,6 +24,7 @@ public class OrderGoodsDto
     public string SpecName { get; set; }
     public decimal Price { get; set; }
     public int Quantity { get; set; }
+    public decimal DiscountAmount { get; set; }
 }
 
 public class SubOrderDto : OrderAddressDto
@@ -42,6 +43,7 @@ public class SubOrderDto : OrderAddressDto
 public class GetTotalOrderRequestDto
 {
     public List<OrderLineDto> Lines { get; set; } = [];
+    public Guid? UserCouponId { get; set; }
 }
 
 public class GetTotalOrderResponseDto

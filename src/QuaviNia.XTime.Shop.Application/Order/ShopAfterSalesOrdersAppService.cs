@@ -103,10 +103,10 @@ public class ShopAfterSalesOrdersAppService(ShopDbContext db, ICurrentUser curre
     private static List<AfterSaleType> AllowedTypes(ShopOrderGoods line) =>
         line.Order.Status == OrderStatus.Paid ? [AfterSaleType.RefundOnly] : [AfterSaleType.RefundOnly, AfterSaleType.ReturnAndRefund];
 
-    /// <summary>Price × quantity, no more than what was paid for the line less what is already refunded.</summary>
+    /// <summary>Price × quantity, no more than what was paid for the line (its discount off) less what is already refunded.</summary>
     private static decimal RefundMoney(ShopOrderGoods line, int quantity)
     {
         if (quantity <= 0 || quantity > line.Quantity) throw new UserFriendlyException("退款数量无效");
-        return Math.Min(line.Price * quantity, line.Price * line.Quantity - line.RefundAmount);
+        return Math.Min(line.Price * quantity, line.Price * line.Quantity - line.DiscountAmount - line.RefundAmount);
     }
 }

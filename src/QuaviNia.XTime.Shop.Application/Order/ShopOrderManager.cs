@@ -1,4 +1,5 @@
 using Microsoft.EntityFrameworkCore;
+using QuaviNia.XTime.Shop.Coupon;
 using QuaviNia.XTime.Shop.Entities;
 using Volo.Abp;
 using Volo.Abp.DependencyInjection;
@@ -6,7 +7,7 @@ using Volo.Abp.DependencyInjection;
 namespace QuaviNia.XTime.Shop.Order;
 
 /// <summary>The order state rules that the customer's and the admin's order services share.</summary>
-public class ShopOrderManager(ShopDbContext db) : ITransientDependency
+public class ShopOrderManager(ShopDbContext db, ShopCouponManager couponManager) : ITransientDependency
 {
     public IQueryable<ShopTotalOrder> TotalOrders => db.TotalOrders.Include(x => x.Orders).ThenInclude(x => x.Goods);
 
@@ -33,6 +34,7 @@ public class ShopOrderManager(ShopDbContext db) : ITransientDependency
             }
         }
         SyncTotal(order.TotalOrder, status);
+        if (order.TotalOrder.Status is OrderStatus.Cancelled or OrderStatus.Closed) await couponManager.ReleaseAsync(order.TotalOrderId);
     }
 
     /// <summary>The total order follows its least advanced live sub-order, and its amount their sum.</summary>

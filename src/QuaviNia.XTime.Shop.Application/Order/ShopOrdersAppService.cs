@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using QuaviNia.Payment;
+using QuaviNia.XTime.Shop.Coupon;
 using QuaviNia.XTime.Shop.Entities;
 using QuaviNia.XTime.Shop.Order;
 using QuaviNia.XTime.Shop.Shop.Dto.ShopOrder;
@@ -16,7 +17,7 @@ using Volo.Abp.Users;
 
 namespace QuaviNia.XTime.Shop.Shop;
 
-public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, ShopOrderManager orderManager, PaymentStandIn payment,
+public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, ShopOrderManager orderManager, ShopCouponManager couponManager, PaymentStandIn payment,
     IHttpContextAccessor httpContextAccessor, IConfiguration configuration) : ApplicationService, IShopOrdersAppService
 {
     private IQueryable<ShopTotalOrder> MyTotalOrders => orderManager.TotalOrders.Where(x => x.UserId == currentUser.Id);
@@ -83,10 +84,11 @@ public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, Sh
     {
         if (string.IsNullOrWhiteSpace(input.ReceiverName) || string.IsNullOrWhiteSpace(input.ReceiverPhone) || string.IsNullOrWhiteSpace(input.Address))
             throw new UserFriendlyException("收货地址不能为空");
-        var orders = await BuildOrdersAsync(input.Lines);
+        var totalOrderId = Guid.NewGuid();
+        var orders = await BuildOrdersAsync(input, totalOrderId);
         var total = new ShopTotalOrder
         {
-            Id = Guid.NewGuid(), UserId = currentUser.Id.Value, OrderNo = $"{DateTime.Now:yyyyMMddHHmmssfff}{Random.Shared.Next(1000, 9999)}",
+            Id = totalOrderId, UserId = currentUser.Id.Value, OrderNo = $"{DateTime.Now:yyyyMMddHHmmssfff}{Random.Shared.Next(1000, 9999)}",
             Orders = orders, TotalAmount = orders.Sum(x => x.Amount)
         };
         input.Adapt(total);
@@ -109,7 +111,7 @@ public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, Sh
 
     public async Task<GetTotalOrderResponseDto> GetTotalOrderFunctionAsync(GetTotalOrderRequestDto input)
     {
-        var orders = await BuildOrdersAsync(input.Lines);
+        var orders = await BuildOrdersAsync(input, Guid.Empty);
         return new GetTotalOrderResponseDto { Orders = orders.Adapt<List<SubOrderDto>>(), TotalAmount = orders.Sum(x => x.Amount) };
     }
 
@@ -159,10 +161,10 @@ public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, Sh
         if (status is not (OrderStatus.Cancelled or OrderStatus.Completed)) throw new UserFriendlyException("当前订单状态不允许此操作");
     }
 
-    /// <summary>Prices the lines from their SKUs, one sub-order per supplier; unlisted goods or short stock are refused.</summary>
-    private async Task<List<ShopOrder>> BuildOrdersAsync(List<OrderLineDto> input)
+    /// <summary>Prices the lines from their SKUs less the coupon named, one sub-order per supplier; unlisted goods or short stock are refused.</summary>
+    private async Task<List<ShopOrder>> BuildOrdersAsync(GetTotalOrderRequestDto input, Guid totalOrderId)
     {
-        var lines = input.GroupBy(x => x.SkuId).Select(g => new OrderLineDto { SkuId = g.Key, Quantity = g.Sum(x => x.Quantity) }).ToList();
+        var lines = input.Lines.GroupBy(x => x.SkuId).Select(g => new OrderLineDto { SkuId = g.Key, Quantity = g.Sum(x => x.Quantity) }).ToList();
         if (lines.Count == 0 || lines.Any(x => x.Quantity <= 0)) throw new UserFriendlyException("请选择商品和数量");
         var ids = lines.Select(x => x.SkuId).ToList();
         var skus = await db.GoodsSkus.Include(x => x.Goods).Where(x => ids.Contains(x.Id) && x.Goods.Status == GoodsStatus.Listed).ToListAsync();
@@ -176,9 +178,13 @@ public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, Sh
                 Price = sku.Price, Quantity = line.Quantity
             });
         }).ToList();
+        if (input.UserCouponId.HasValue)
+        {
+            await couponManager.UseAsync(currentUser.Id.Value, input.UserCouponId.Value, totalOrderId, priced.Select(x => x.Line).ToList());
+        }
         return priced.GroupBy(x => x.SupplierId).Select(g => new ShopOrder
         {
-            Id = Guid.NewGuid(), UserId = currentUser.Id.Value, SupplierId = g.Key, Amount = g.Sum(x => x.Line.Price * x.Line.Quantity),
+            Id = Guid.NewGuid(), UserId = currentUser.Id.Value, SupplierId = g.Key, Amount = g.Sum(x => x.Line.Price * x.Line.Quantity - x.Line.DiscountAmount),
             Goods = g.Select(x => x.Line).ToList()
         }).ToList();
     }

@@ -51,3 +51,33 @@ public enum InvoiceStatus
     Refused = 2,
     Cancelled = 3
 }
+
+/// <summary>启用状态</summary>
+public enum EnableStatus
+{
+    Disabled = 0,
+    Enabled = 1
+}
+
+/// <summary>优惠券类型: an amount off above a threshold, or a discount rate</summary>
+public enum CouponType
+{
+    AmountOff = 0,
+    Discount = 1
+}
+
+/// <summary>用户优惠券状态</summary>
+public enum UserCouponState
+{
+    Unused = 0,
+    Used = 1,
+    Expired = 2
+}
+
+/// <summary>营销类型</summary>
+public enum MarketingType
+{
+    GroupBuy = 0,
+    DiscountPrice = 1,
+    ExtraBuy = 2
+}

@@ -50,6 +50,7 @@ public class ShopOrderGoods
     public string SpecName { get; set; }
     public decimal Price { get; set; }
     public int Quantity { get; set; }
+    public decimal DiscountAmount { get; set; }
     public int RefundedQuantity { get; set; }
     public decimal RefundAmount { get; set; }
 }
