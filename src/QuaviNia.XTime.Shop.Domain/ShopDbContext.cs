@@ -19,6 +19,11 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
     public DbSet<ShopUserCoupon> UserCoupons => Set<ShopUserCoupon>();
     public DbSet<ShopMarketing> Marketings => Set<ShopMarketing>();
     public DbSet<ShopMarketingConfig> MarketingConfigs => Set<ShopMarketingConfig>();
+    public DbSet<DistributionGroup> DistributionGroups => Set<DistributionGroup>();
+    public DbSet<DistributionLevel> DistributionLevels => Set<DistributionLevel>();
+    public DbSet<DistributionUser> DistributionUsers => Set<DistributionUser>();
+    public DbSet<DistributionRelationship> DistributionRelationships => Set<DistributionRelationship>();
+    public DbSet<DistributionCommission> DistributionCommissions => Set<DistributionCommission>();
 
     protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
     {
@@ -31,5 +36,8 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
         modelBuilder.Entity<Supplier>().HasIndex(x => x.Code).IsUnique();
         modelBuilder.Entity<ShopGoodsSku>().HasIndex(x => x.Code).IsUnique();
         modelBuilder.Entity<ShopOrderGoodsReview>().HasIndex(x => x.OrderGoodsId).IsUnique();
+        modelBuilder.Entity<DistributionUser>().HasOne(x => x.Group).WithMany().OnDelete(DeleteBehavior.SetNull);
+        modelBuilder.Entity<DistributionUser>().HasIndex(x => x.InviteCode).IsUnique();
+        modelBuilder.Entity<DistributionRelationship>().HasIndex(x => x.UserId).IsUnique();
     }
 }

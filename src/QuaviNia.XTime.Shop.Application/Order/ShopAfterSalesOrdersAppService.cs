@@ -1,6 +1,7 @@
 using Mapster;
 using Microsoft.EntityFrameworkCore;
 using QuaviNia.XTime.Shop.Entities;
+using QuaviNia.XTime.Shop.Distribution;
 using QuaviNia.XTime.Shop.Order;
 using QuaviNia.XTime.Shop.Shop.Dto.ShopAfterSalesOrder;
 using Volo.Abp;
@@ -10,7 +11,7 @@ using Volo.Abp.Users;
 
 namespace QuaviNia.XTime.Shop.Shop;
 
-public class ShopAfterSalesOrdersAppService(ShopDbContext db, ICurrentUser currentUser, CurrentMerchant merchant)
+public class ShopAfterSalesOrdersAppService(ShopDbContext db, ICurrentUser currentUser, CurrentMerchant merchant, DistributionCommissionManager commissionManager)
     : ApplicationService, IShopAfterSalesOrdersAppService
 {
     private static readonly Dictionary<AfterSaleType, string[]> Reasons = new()
@@ -71,6 +72,7 @@ public class ShopAfterSalesOrdersAppService(ShopDbContext db, ICurrentUser curre
         {
             afterSale.OrderGoods.RefundedQuantity += afterSale.Quantity;
             afterSale.OrderGoods.RefundAmount += afterSale.RefundMoney;
+            await commissionManager.SetStatusAsync(afterSale.OrderGoods.Order.TotalOrderId, CommissionStatus.Cancelled);
         }
         await db.SaveChangesAsync();
         return new AfterSaleStatusChangeResponseDto { Id = afterSale.Id, Status = afterSale.Status };
@@ -96,8 +98,8 @@ public class ShopAfterSalesOrdersAppService(ShopDbContext db, ICurrentUser curre
             && x.Order.Status >= OrderStatus.Paid && x.Order.Status <= OrderStatus.Completed) ?? throw new UserFriendlyException("订单商品不存在或未支付");
 
     private async Task<ShopAfterSalesOrder> FindAsync(Guid id) =>
-        await db.AfterSalesOrders.Include(x => x.OrderGoods).FirstOrDefaultAsync(x => x.Id == id && x.UserId == currentUser.Id)
-        ?? (await merchant.IsMerchantAsync() ? await db.AfterSalesOrders.Include(x => x.OrderGoods).FirstOrDefaultAsync(x => x.Id == id) : null)
+        await db.AfterSalesOrders.Include(x => x.OrderGoods.Order).FirstOrDefaultAsync(x => x.Id == id && x.UserId == currentUser.Id)
+        ?? (await merchant.IsMerchantAsync() ? await db.AfterSalesOrders.Include(x => x.OrderGoods.Order).FirstOrDefaultAsync(x => x.Id == id) : null)
         ?? throw new UserFriendlyException("售后单不存在");
 
     private static List<AfterSaleType> AllowedTypes(ShopOrderGoods line) =>

@@ -1,5 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using QuaviNia.XTime.Shop.Coupon;
+using QuaviNia.XTime.Shop.Distribution;
 using QuaviNia.XTime.Shop.Entities;
 using Volo.Abp;
 using Volo.Abp.DependencyInjection;
@@ -7,7 +8,7 @@ using Volo.Abp.DependencyInjection;
 namespace QuaviNia.XTime.Shop.Order;
 
 /// <summary>The order state rules that the customer's and the admin's order services share.</summary>
-public class ShopOrderManager(ShopDbContext db, ShopCouponManager couponManager) : ITransientDependency
+public class ShopOrderManager(ShopDbContext db, ShopCouponManager couponManager, DistributionCommissionManager commissionManager) : ITransientDependency
 {
     public IQueryable<ShopTotalOrder> TotalOrders => db.TotalOrders.Include(x => x.Orders).ThenInclude(x => x.Goods);
 
@@ -34,7 +35,12 @@ public class ShopOrderManager(ShopDbContext db, ShopCouponManager couponManager)
             }
         }
         SyncTotal(order.TotalOrder, status);
-        if (order.TotalOrder.Status is OrderStatus.Cancelled or OrderStatus.Closed) await couponManager.ReleaseAsync(order.TotalOrderId);
+        if (order.TotalOrder.Status is OrderStatus.Cancelled or OrderStatus.Closed)
+        {
+            await couponManager.ReleaseAsync(order.TotalOrderId);
+            await commissionManager.SetStatusAsync(order.TotalOrderId, CommissionStatus.Cancelled);
+        }
+        if (order.TotalOrder.Status == OrderStatus.Completed) await commissionManager.SetStatusAsync(order.TotalOrderId, CommissionStatus.Settled);
     }
 
     /// <summary>The total order follows its least advanced live sub-order, and its amount their sum.</summary>
@@ -50,8 +56,9 @@ public class ShopOrderManager(ShopDbContext db, ShopCouponManager couponManager)
         total.TotalAmount = live.Sum(x => x.Amount);
     }
 
-    public static void MarkPaid(ShopTotalOrder total)
+    public async Task MarkPaidAsync(ShopTotalOrder total)
     {
+        await commissionManager.CreateAsync(total);
         total.Status = OrderStatus.Paid;
         total.PayTime = DateTime.Now;
         total.Orders.Where(x => x.Status == OrderStatus.WaitPay).ToList().ForEach(x => x.Status = OrderStatus.Paid);

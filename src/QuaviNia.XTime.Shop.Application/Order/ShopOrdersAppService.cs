@@ -140,7 +140,7 @@ public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, Sh
         if (total == null || payment.Query(appId, tradeNo)?.Paid != true) return new OrderPayCallbackResponseDto { Message = "订单未支付" };
         if (total.Status == OrderStatus.WaitPay)
         {
-            ShopOrderManager.MarkPaid(total);
+            await orderManager.MarkPaidAsync(total);
             await db.SaveChangesAsync();
         }
         return new OrderPayCallbackResponseDto { Success = true, Message = "SUCCESS" };

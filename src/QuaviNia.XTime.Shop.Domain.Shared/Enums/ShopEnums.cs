@@ -81,3 +81,19 @@ public enum MarketingType
     DiscountPrice = 1,
     ExtraBuy = 2
 }
+
+/// <summary>审核状态</summary>
+public enum ReviewStatus
+{
+    Pending = 0,
+    Approved = 1,
+    Refused = 2
+}
+
+/// <summary>佣金状态</summary>
+public enum CommissionStatus
+{
+    Pending = 0,
+    Settled = 1,
+    Cancelled = 2
+}
