@@ -24,6 +24,11 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
     public DbSet<DistributionUser> DistributionUsers => Set<DistributionUser>();
     public DbSet<DistributionRelationship> DistributionRelationships => Set<DistributionRelationship>();
     public DbSet<DistributionCommission> DistributionCommissions => Set<DistributionCommission>();
+    public DbSet<ShopGroupSolitaire> GroupSolitaires => Set<ShopGroupSolitaire>();
+    public DbSet<ShopActivityPage> ActivityPages => Set<ShopActivityPage>();
+    public DbSet<ProbabilityGame> ProbabilityGames => Set<ProbabilityGame>();
+    public DbSet<ProbabilityGamePrize> ProbabilityGamePrizes => Set<ProbabilityGamePrize>();
+    public DbSet<ProbabilityGameRecord> ProbabilityGameRecords => Set<ProbabilityGameRecord>();
 
     protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
     {
@@ -39,5 +44,6 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
         modelBuilder.Entity<DistributionUser>().HasOne(x => x.Group).WithMany().OnDelete(DeleteBehavior.SetNull);
         modelBuilder.Entity<DistributionUser>().HasIndex(x => x.InviteCode).IsUnique();
         modelBuilder.Entity<DistributionRelationship>().HasIndex(x => x.UserId).IsUnique();
+        modelBuilder.Entity<ShopGroupSolitaire>().HasQueryFilter(x => !x.IsDeleted);
     }
 }

@@ -17,11 +17,11 @@ public class GoodsTests(ShopFactory factory) : IClassFixture<ShopFactory>
         await _admin.PutAsJsonAsync($"api/shop/admin/goods/{id}", new
         {
             supplierId = goods.GetProperty("supplierId").GetGuid(), name = "Green tea", introduce = "<p>Green</p>", isGift = true,
-            skus = new object[] { new { id = keep.GetProperty("id").GetGuid(), code = "TEA-1", specName = "big", price = 12m, stock = 3 } }
+            skus = new object[] { new { id = keep.GetProperty("id").GetGuid(), code = "TEA-1", specName = "big", price = 12m, stock = 3 }, new { code = "TEA-3", price = 1m, stock = 1 } }
         }).Json();
         var detail = await _admin.GetAsync($"api/shop/admin/goods/{id}").Json();
         Assert.Equal(keep.GetProperty("id").GetGuid(), detail.GetProperty("skus")[0].GetProperty("id").GetGuid());
-        Assert.Equal(1, detail.GetProperty("skus").GetArrayLength());
+        Assert.Equal("TEA-1,TEA-3", string.Join(",", detail.GetProperty("skus").EnumerateArray().Select(x => x.GetProperty("code").GetString())));
         Assert.Equal(12m, detail.GetProperty("skus")[0].GetProperty("price").GetDecimal());
 
         await _admin.PutAsJsonAsync($"api/shop/admin/goods/status/{id}", new { status = 1 }).Json();

@@ -54,6 +54,7 @@ public class GetTotalOrderResponseDto
 
 public class CreateShopOrderRequestDto : GetTotalOrderRequestDto
 {
+    public Guid? GroupSolitaireId { get; set; }
     public string ReceiverName { get; set; }
     public string ReceiverPhone { get; set; }
     public string Address { get; set; }

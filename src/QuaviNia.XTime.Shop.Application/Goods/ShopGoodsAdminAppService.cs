@@ -83,7 +83,7 @@ public class ShopGoodsAdminAppService(ShopDbContext db) : ApplicationService, IS
             throw new UserFriendlyException("SKU编码已存在");
         var skus = input.Skus.Select(x =>
         {
-            var sku = goods.Skus.FirstOrDefault(s => s.Id == x.Id && x.Id != Guid.Empty) ?? new ShopGoodsSku { Id = Guid.NewGuid() };
+            var sku = goods.Skus.FirstOrDefault(s => s.Id == x.Id && x.Id != Guid.Empty) ?? new ShopGoodsSku();
             x.Id = sku.Id;
             return x.Adapt(sku);
         }).ToList();

@@ -84,6 +84,8 @@ public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, Sh
     {
         if (string.IsNullOrWhiteSpace(input.ReceiverName) || string.IsNullOrWhiteSpace(input.ReceiverPhone) || string.IsNullOrWhiteSpace(input.Address))
             throw new UserFriendlyException("收货地址不能为空");
+        if (input.GroupSolitaireId.HasValue && !await db.GroupSolitaires.AnyAsync(x => x.Id == input.GroupSolitaireId && x.IsPublic && x.Status == EnableStatus.Enabled))
+            throw new UserFriendlyException("接力拼不存在或未发布");
         var totalOrderId = Guid.NewGuid();
         var orders = await BuildOrdersAsync(input, totalOrderId);
         var total = new ShopTotalOrder

@@ -16,6 +16,7 @@ public class ShopTotalOrder : OrderAddress
     public decimal TotalAmount { get; set; }
     public string PayAppId { get; set; }
     public string TradeNo { get; set; }
+    public Guid? GroupSolitaireId { get; set; }
     public DateTime? PayTime { get; set; }
     public DateTime CreationTime { get; set; } = DateTime.Now;
     public List<ShopOrder> Orders { get; set; } = [];
