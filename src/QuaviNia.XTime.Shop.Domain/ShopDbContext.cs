@@ -29,6 +29,11 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
     public DbSet<ProbabilityGame> ProbabilityGames => Set<ProbabilityGame>();
     public DbSet<ProbabilityGamePrize> ProbabilityGamePrizes => Set<ProbabilityGamePrize>();
     public DbSet<ProbabilityGameRecord> ProbabilityGameRecords => Set<ProbabilityGameRecord>();
+    public DbSet<Equity> Equities => Set<Equity>();
+    public DbSet<EquityCard> EquityCards => Set<EquityCard>();
+    public DbSet<EquityCardRecord> EquityCardRecords => Set<EquityCardRecord>();
+    public DbSet<EquityCardExchange> EquityCardExchanges => Set<EquityCardExchange>();
+    public DbSet<EquityCardExchangeCode> EquityCardExchangeCodes => Set<EquityCardExchangeCode>();
 
     protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
     {
@@ -45,5 +50,6 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
         modelBuilder.Entity<DistributionUser>().HasIndex(x => x.InviteCode).IsUnique();
         modelBuilder.Entity<DistributionRelationship>().HasIndex(x => x.UserId).IsUnique();
         modelBuilder.Entity<ShopGroupSolitaire>().HasQueryFilter(x => !x.IsDeleted);
+        modelBuilder.Entity<EquityCardExchangeCode>().HasIndex(x => x.Code).IsUnique();
     }
 }

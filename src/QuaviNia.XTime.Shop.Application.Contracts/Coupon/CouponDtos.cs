@@ -35,3 +35,9 @@ public class GetUserCanUseShopCouponsResponseDto : GetUserShopCouponsResponseDto
 {
     public decimal Discount { get; set; }
 }
+
+public class OrderPayCallbackResponseDto
+{
+    public bool Success { get; set; }
+    public string Message { get; set; }
+}

@@ -1,4 +1,5 @@
 using QuaviNia.XTime.Shop.Order.Dto.Admin;
+using QuaviNia.XTime.Shop.Shop.Dto;
 using QuaviNia.XTime.Shop.Shop.Dto.Logistic;
 using QuaviNia.XTime.Shop.Shop.Dto.ShopAfterSalesOrder;
 using QuaviNia.XTime.Shop.Shop.Dto.ShopOrder;

@@ -131,12 +131,6 @@ public class GetTotalOrderPaymentStatusResponseDto
     public bool IsPaid { get; set; }
 }
 
-public class OrderPayCallbackResponseDto
-{
-    public bool Success { get; set; }
-    public string Message { get; set; }
-}
-
 public class ShopOrderSignGenerateRequestDto
 {
     public Dictionary<string, string> Parameters { get; set; } = [];

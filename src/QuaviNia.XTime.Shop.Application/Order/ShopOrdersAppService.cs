@@ -1,6 +1,5 @@
 using System.Security.Cryptography;
 using System.Text;
-using System.Text.Json;
 using Mapster;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
@@ -9,6 +8,7 @@ using QuaviNia.Payment;
 using QuaviNia.XTime.Shop.Coupon;
 using QuaviNia.XTime.Shop.Entities;
 using QuaviNia.XTime.Shop.Order;
+using QuaviNia.XTime.Shop.Shop.Dto;
 using QuaviNia.XTime.Shop.Shop.Dto.ShopOrder;
 using Volo.Abp;
 using Volo.Abp.Application.Dtos;
@@ -128,16 +128,7 @@ public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, Sh
 
     public async Task<OrderPayCallbackResponseDto> OrderPayCallbackFunctionAsync(string appId)
     {
-        string tradeNo = null;
-        try
-        {
-            using var body = await JsonDocument.ParseAsync(httpContextAccessor.HttpContext.Request.Body);
-            tradeNo = body.RootElement.GetProperty("tradeNo").GetString();
-        }
-        catch (Exception e) when (e is JsonException or KeyNotFoundException or InvalidOperationException)
-        {
-            return new OrderPayCallbackResponseDto { Message = "回调内容无效" };
-        }
+        var tradeNo = await httpContextAccessor.ReadTradeNoAsync();
         var total = await orderManager.TotalOrders.FirstOrDefaultAsync(x => x.TradeNo == tradeNo && x.PayAppId == appId);
         if (total == null || payment.Query(appId, tradeNo)?.Paid != true) return new OrderPayCallbackResponseDto { Message = "订单未支付" };
         if (total.Status == OrderStatus.WaitPay)
