@@ -34,6 +34,11 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
     public DbSet<EquityCardRecord> EquityCardRecords => Set<EquityCardRecord>();
     public DbSet<EquityCardExchange> EquityCardExchanges => Set<EquityCardExchange>();
     public DbSet<EquityCardExchangeCode> EquityCardExchangeCodes => Set<EquityCardExchangeCode>();
+    public DbSet<EquityCardPromoter> EquityCardPromoters => Set<EquityCardPromoter>();
+    public DbSet<EquityCardDistributionGroup> EquityCardDistributionGroups => Set<EquityCardDistributionGroup>();
+    public DbSet<EquityCardDistributionGroupUser> EquityCardDistributionGroupUsers => Set<EquityCardDistributionGroupUser>();
+    public DbSet<EquityCardDistributionLevel> EquityCardDistributionLevels => Set<EquityCardDistributionLevel>();
+    public DbSet<EquityCardRelationship> EquityCardRelationships => Set<EquityCardRelationship>();
 
     protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
     {

@@ -115,7 +115,8 @@ public class EquityCardsAppService(ShopDbContext db) : ApplicationService, IEqui
     public Task<EquityCardsResponseDto> SelectAsyncTest(Guid id, string inviterCode, string code) => SelectAsync(id, inviterCode, code);
 }
 
-public class EquityCardRecordsAppService(ShopDbContext db, ICurrentUser currentUser, PaymentStandIn payment, IHttpContextAccessor httpContextAccessor)
+public class EquityCardRecordsAppService(ShopDbContext db, ICurrentUser currentUser, PaymentStandIn payment, IHttpContextAccessor httpContextAccessor,
+    EquityCardDistributionManager distribution)
     : ApplicationService, IEquityCardRecordsAppService
 {
     private IQueryable<EquityCardRecord> MyRecords => db.EquityCardRecords.Include(x => x.EquityCard).Where(x => x.UserId == currentUser.Id);
@@ -136,6 +137,7 @@ public class EquityCardRecordsAppService(ShopDbContext db, ICurrentUser currentU
         };
         var trade = payment.CreateTrade(input.AppId, card.Price, card.Name);
         (record.PayAppId, record.TradeNo) = (trade.AppId, trade.TradeNo);
+        await distribution.BindAsync(record, currentUser.UserName);
         db.EquityCardRecords.Add(record);
         await db.SaveChangesAsync();
         return new OrderPayResponseDto { RecordId = record.Id, AppId = trade.AppId, TradeNo = trade.TradeNo, PrepayId = trade.PrepayId, Amount = trade.Amount };
@@ -149,6 +151,7 @@ public class EquityCardRecordsAppService(ShopDbContext db, ICurrentUser currentU
         if (!record.IsPaid)
         {
             EquityCardQueries.MarkPaid(record);
+            await distribution.PayCommissionAsync(record);
             await db.SaveChangesAsync();
         }
         return new OrderPayCallbackResponseDto { Success = true, Message = "SUCCESS" };
