@@ -39,6 +39,9 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
     public DbSet<EquityCardDistributionGroupUser> EquityCardDistributionGroupUsers => Set<EquityCardDistributionGroupUser>();
     public DbSet<EquityCardDistributionLevel> EquityCardDistributionLevels => Set<EquityCardDistributionLevel>();
     public DbSet<EquityCardRelationship> EquityCardRelationships => Set<EquityCardRelationship>();
+    public DbSet<UserAddress> UserAddresses => Set<UserAddress>();
+    public DbSet<UserInvoiceTitle> UserInvoiceTitles => Set<UserInvoiceTitle>();
+    public DbSet<UserWithdrawal> UserWithdrawals => Set<UserWithdrawal>();
 
     protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
     {
