@@ -42,6 +42,10 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
     public DbSet<UserAddress> UserAddresses => Set<UserAddress>();
     public DbSet<UserInvoiceTitle> UserInvoiceTitles => Set<UserInvoiceTitle>();
     public DbSet<UserWithdrawal> UserWithdrawals => Set<UserWithdrawal>();
+    public DbSet<SignInRule> SignInRules => Set<SignInRule>();
+    public DbSet<UserSignIn> UserSignIns => Set<UserSignIn>();
+    public DbSet<PointsMallActivity> PointsMallActivities => Set<PointsMallActivity>();
+    public DbSet<PointsMallActivitySku> PointsMallActivitySkus => Set<PointsMallActivitySku>();
 
     protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
     {
