@@ -39,5 +39,6 @@ public class PaymentStandIn
 
 public class PaymentStandInModule : AbpModule
 {
-    public override void ConfigureServices(ServiceConfigurationContext context) => context.Services.AddSingleton<PaymentStandIn>();
+    public override void ConfigureServices(ServiceConfigurationContext context) => context.Services
+        .AddSingleton<PaymentStandIn>().AddSingleton<BaoFu.Payment.BaoFuStandIn>().AddSingleton<LinkedMall.LinkedMallStandIn>();
 }

@@ -46,6 +46,8 @@ public class ShopDbContext(DbContextOptions<ShopDbContext> options) : DbContext(
     public DbSet<UserSignIn> UserSignIns => Set<UserSignIn>();
     public DbSet<PointsMallActivity> PointsMallActivities => Set<PointsMallActivity>();
     public DbSet<PointsMallActivitySku> PointsMallActivitySkus => Set<PointsMallActivitySku>();
+    public DbSet<BfAccount> BfAccounts => Set<BfAccount>();
+    public DbSet<LinkedMallOrder> LinkedMallOrders => Set<LinkedMallOrder>();
 
     protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
     {
