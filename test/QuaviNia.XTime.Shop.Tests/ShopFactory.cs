@@ -10,8 +10,15 @@ public class ShopFactory : WebApplicationFactory<Program>
 {
     public const string Admin = "admin-token", Alice = "alice-token", Bob = "bob-token";
 
-    protected override void ConfigureWebHost(IWebHostBuilder builder) =>
-        builder.UseSetting("ConnectionStrings:Default", $"Data Source={Path.Combine(Path.GetTempPath(), $"shop-{Guid.NewGuid():N}.db")}");
+    private readonly string _database = Path.Combine(Path.GetTempPath(), $"shop-{Guid.NewGuid():N}.db");
+
+    protected override void ConfigureWebHost(IWebHostBuilder builder) => builder.UseSetting("ConnectionStrings:Default", $"Data Source={_database}");
+
+    protected override void Dispose(bool disposing)
+    {
+        base.Dispose(disposing);
+        File.Delete(_database);
+    }
 
     public HttpClient As(string token)
     {
