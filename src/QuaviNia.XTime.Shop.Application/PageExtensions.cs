@@ -12,4 +12,8 @@ public static class PageExtensions
         var items = await query.PageBy(input.SkipCount, input.MaxResultCount).ToListAsync();
         return new PagedResultDto<TDto>(await query.CountAsync(), items.Adapt<List<TDto>>());
     }
+
+    /// <summary>The requested page of rows already in memory.</summary>
+    public static PagedResultDto<T> ToPagedResult<T>(this List<T> rows, PagedResultRequestDto input) =>
+        new(rows.Count, rows.Skip(input.SkipCount).Take(input.MaxResultCount).ToList());
 }

@@ -63,12 +63,8 @@ public class DistributionAdminAppService(ShopDbContext db) : ApplicationService,
         await db.SaveChangesAsync();
     }
 
-    public async Task<PagedResultDto<DistributionUserStatisticsPageResponseDto>> GetDistributionUserStatiticsInfoPageAsync(DistributionUserStatiticsInfoPageRequestDto input)
-    {
-        var query = Statistics(input.UserName);
-        return new PagedResultDto<DistributionUserStatisticsPageResponseDto>(await query.CountAsync(),
-            (await query.PageBy(input.SkipCount, input.MaxResultCount).ToListAsync()).Adapt<List<DistributionUserStatisticsPageResponseDto>>());
-    }
+    public async Task<PagedResultDto<DistributionUserStatisticsPageResponseDto>> GetDistributionUserStatiticsInfoPageAsync(DistributionUserStatiticsInfoPageRequestDto input) =>
+        await Statistics(input.UserName).ToPagedResultAsync<DistributionUserStatisticsDto, DistributionUserStatisticsPageResponseDto>(input);
 
     public async Task<DistributionUserStatisticsDto> SelectStatisticsAsync(Guid id) =>
         await Statistics(null).FirstOrDefaultAsync(x => x.Id == id) ?? throw new UserFriendlyException("分销员不存在");

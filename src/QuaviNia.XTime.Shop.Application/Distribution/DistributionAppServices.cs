@@ -85,13 +85,12 @@ namespace QuaviNia.XTime.Shop.Shop
 
         public async Task<PagedResultDto<ShopDistributionMemberPageResponseDto>> GetShopDistributionMemberPageAsync(ShopDistributionMemberPageRequestDto input)
         {
-            var query = db.DistributionRelationships.Where(x => x.InviterUserId == currentUser.Id).OrderByDescending(x => x.CreationTime)
+            return await db.DistributionRelationships.Where(x => x.InviterUserId == currentUser.Id).OrderByDescending(x => x.CreationTime)
                 .Select(x => new ShopDistributionMemberPageResponseDto
                 {
                     Id = x.Id, UserId = x.UserId, UserName = x.UserName, InviterUserId = x.InviterUserId, CreationTime = x.CreationTime,
                     Commission = MyCommissions.Where(c => c.UserId == x.UserId && c.Status != CommissionStatus.Cancelled).Sum(c => c.Amount)
-                });
-            return new PagedResultDto<ShopDistributionMemberPageResponseDto>(await query.CountAsync(), await query.PageBy(input.SkipCount, input.MaxResultCount).ToListAsync());
+                }).ToPagedResultAsync<ShopDistributionMemberPageResponseDto, ShopDistributionMemberPageResponseDto>(input);
         }
     }
 }

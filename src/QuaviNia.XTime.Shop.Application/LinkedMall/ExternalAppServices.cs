@@ -122,11 +122,8 @@ namespace QuaviNia.XTime.Shop.Shop
             return (string)order["distributionTradeId"];
         }
 
-        public Task<dynamic> QueryOrderList4DistributionAsync(QueryOrderList4DistributionRequestDto input)
-        {
-            var orders = mall.Orders();
-            return Task.FromResult<dynamic>(new PagedResultDto<dynamic>(orders.Count, orders.Skip(input.SkipCount).Take(input.MaxResultCount).ToList<dynamic>()));
-        }
+        public Task<dynamic> QueryOrderList4DistributionAsync(QueryOrderList4DistributionRequestDto input) =>
+            Task.FromResult<dynamic>(mall.Orders().ToPagedResult(input));
 
         public async Task<string> ConfirmDisburse4DistributionAsync(string distributionTradeId)
         {

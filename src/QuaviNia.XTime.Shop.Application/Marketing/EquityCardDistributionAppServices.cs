@@ -60,9 +60,6 @@ public class EquityCardDistributionManager(ShopDbContext db) : ITransientDepende
     }
 
     public Task<List<EquityCardUserStatisticsInfoDto>> StatisticsAsync() => StatisticsAsync<EquityCardUserStatisticsInfoDto>();
-
-    public static PagedResultDto<T> Page<T>(List<T> rows, PagedResultRequestDto input) =>
-        new(rows.Count, rows.Skip(input.SkipCount).Take(input.MaxResultCount).ToList());
 }
 
 public class EquityCardDistributionAdminAppService(ShopDbContext db, EquityCardDistributionManager manager) : ApplicationService, IEquityCardDistributionAdminAppService
@@ -85,7 +82,7 @@ public class EquityCardDistributionAdminAppService(ShopDbContext db, EquityCardD
     }
 
     public async Task<PagedResultDto<EquityCardDistributionStatisticPageResponseDto>> GetEquityCardDistributionStatisticPageAsync(EquityCardDistributionStatisticPageRequestDto input) =>
-        EquityCardDistributionManager.Page(await manager.StatisticsAsync<EquityCardDistributionStatisticPageResponseDto>(input.UserName), input);
+        (await manager.StatisticsAsync<EquityCardDistributionStatisticPageResponseDto>(input.UserName)).ToPagedResult(input);
 
     public async Task<IActionResult> ExcelExportDistributionStatisticAsync(EquityCardDistributionStatisticPageRequestDto input) =>
         ExcelExport.File(await manager.StatisticsAsync<EquityCardDistributionStatisticPageResponseDto>(input.UserName), "equity-card-distribution-statistics");
@@ -145,14 +142,13 @@ public class EquityCardDistributionAdminAppService(ShopDbContext db, EquityCardD
 
     public async Task<PagedResultDto<EquityCardDistributionUserPageResponseDto>> GetEquityCardDistributionUserPageAsync(EquityCardDistributionUserPageRequestDto input)
     {
-        var query = db.EquityCardDistributionGroupUsers.WhereIf(!string.IsNullOrWhiteSpace(input.UserName), x => x.UserName.Contains(input.UserName))
+        return await db.EquityCardDistributionGroupUsers.WhereIf(!string.IsNullOrWhiteSpace(input.UserName), x => x.UserName.Contains(input.UserName))
             .OrderByDescending(x => x.CreationTime).Select(x => new EquityCardDistributionUserPageResponseDto
             {
                 Id = x.Id, GroupId = x.GroupId, GroupName = x.Group.Name, UserId = x.UserId, UserName = x.UserName, CreationTime = x.CreationTime,
                 IsPromoter = db.EquityCardPromoters.Any(p => p.UserId == x.UserId),
                 PromoterStatus = db.EquityCardPromoters.Where(p => p.UserId == x.UserId).Select(p => (EnableStatus?)p.Status).FirstOrDefault()
-            });
-        return new PagedResultDto<EquityCardDistributionUserPageResponseDto>(await query.CountAsync(), await query.PageBy(input.SkipCount, input.MaxResultCount).ToListAsync());
+            }).ToPagedResultAsync<EquityCardDistributionUserPageResponseDto, EquityCardDistributionUserPageResponseDto>(input);
     }
 
     private IQueryable<EquityCardDistributionGroup> Groups(string name) =>
@@ -231,21 +227,21 @@ public class EquityCardDistributionUserRelationshipAppService(ShopDbContext db, 
         (await manager.StatisticsAsync()).FirstOrDefault(x => x.UserId == id) ?? throw new UserFriendlyException("推广员不存在");
 
     public async Task<PagedResultDto<EquityCardUserStatisticsInfoPageResponseDto>> GetPageAsync(EquityCardUserStatisticsInfoPageRequestDto input) =>
-        EquityCardDistributionManager.Page(await manager.StatisticsAsync<EquityCardUserStatisticsInfoPageResponseDto>(input.UserName), input);
+        (await manager.StatisticsAsync<EquityCardUserStatisticsInfoPageResponseDto>(input.UserName)).ToPagedResult(input);
 
     public async Task<PagedResultDto<EquityCardDistributionUserRelationshipDetailPageResponseDto>> SelectAsync(EquityCardDistributionUserRelationshipDetailRequestDto input)
     {
         var ranked = (await manager.StatisticsAsync<EquityCardDistributionUserRelationshipDetailPageResponseDto>())
             .OrderByDescending(x => x.SalesAmount).ThenByDescending(x => x.InviteCount).ToList();
         ranked.ForEach(x => x.Ranking = ranked.IndexOf(x) + 1);
-        return EquityCardDistributionManager.Page(ranked, input);
+        return ranked.ToPagedResult(input);
     }
 
     public async Task<PagedResultDto<EquityCardDistributionUserRelationshipFriendPageResponseDto>> SelectAsync(EquityCardDistributionUserRelationshipFriendRequestDto input)
     {
         var all = await manager.StatisticsAsync<EquityCardDistributionUserRelationshipFriendPageResponseDto>();
         var mine = all.FirstOrDefault(x => x.UserId == currentUser.Id) ?? throw new UserFriendlyException("还不是推广员");
-        return EquityCardDistributionManager.Page(all.Where(x => x.LevelRank == mine.LevelRank && x.UserId != mine.UserId).ToList(), input);
+        return all.Where(x => x.LevelRank == mine.LevelRank && x.UserId != mine.UserId).ToList().ToPagedResult(input);
     }
 
     public async Task<EquityCardUserLevelDetailInfoDto> SelectLevelDetailAsync(Guid id)

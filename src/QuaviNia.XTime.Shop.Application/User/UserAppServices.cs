@@ -111,8 +111,7 @@ namespace QuaviNia.XTime.Shop.User
                 .Select(x => new UserCapitalAccountsBillPageResponseDto { Id = x.Id, Title = "佣金 " + x.OrderNo, Amount = x.Amount, Time = x.SettledTime }).ToListAsync();
             var paidOut = await db.UserWithdrawals.Where(x => x.UserId == currentUser.Id && x.Status == ReviewStatus.Approved)
                 .Select(x => new UserCapitalAccountsBillPageResponseDto { Id = x.Id, Title = "提现", Amount = -x.Amount, Time = x.ExamineTime }).ToListAsync();
-            var bills = income.Concat(paidOut).OrderByDescending(x => x.Time).ToList();
-            return new PagedResultDto<UserCapitalAccountsBillPageResponseDto>(bills.Count, bills.Skip(input.SkipCount).Take(input.MaxResultCount).ToList());
+            return income.Concat(paidOut).OrderByDescending(x => x.Time).ToList().ToPagedResult(input);
         }
 
         public async Task<UserWithdrawalResponseDto> UserWithdrawalAsync(UserWithdrawalRequestDto input)
