@@ -24,7 +24,8 @@ public class ActivityTests(ShopFactory factory) : IClassFixture<ShopFactory>
         var order = factory.As(ShopFactory.Bob).PostAsJsonAsync("api/shop/app/orders/total-order", new { receiverName = "B", receiverPhone = "1", address = "x", groupSolitaireId = id, lines = new[] { new { skuId = sku, quantity = 1 } } });
         await order.Status(HttpStatusCode.Forbidden);
         await _alice.PutAsJsonAsync(Solitaire + "/public", new { id, isPublic = true }).Json();
-        await factory.As(ShopFactory.Bob).PostAsJsonAsync("api/shop/app/orders/total-order", new { receiverName = "B", receiverPhone = "1", address = "x", groupSolitaireId = id, lines = new[] { new { skuId = sku, quantity = 1 } } }).Json();
+        Assert.Equal(8m, (await factory.As(ShopFactory.Bob).GetAsync($"api/shop/app/orders/total-order?groupSolitaireId={id}&lines[0].skuId={sku}&lines[0].quantity=1").Json()).GetProperty("totalAmount").GetDecimal());
+        Assert.Equal(8m, (await factory.As(ShopFactory.Bob).PostAsJsonAsync("api/shop/app/orders/total-order", new { receiverName = "B", receiverPhone = "1", address = "x", groupSolitaireId = id, lines = new[] { new { skuId = sku, quantity = 1 } } }).Json()).GetProperty("totalAmount").GetDecimal());
         Assert.Equal(1, (await _admin.GetAsync($"api/shop/admin/group-solitaire/order-list?groupSolitaireId={id}").Json()).GetProperty("totalCount").GetInt32());
 
         Assert.Equal(0, (await _admin.PutAsync($"api/shop/admin/group-solitaire/{id}", null).Json()).GetProperty("status").GetInt32());

@@ -29,17 +29,19 @@ public class AfterSalesTests(ShopFactory factory) : IClassFixture<ShopFactory>
         var afterSale = await _alice.PostAsJsonAsync("api/shop/app/after-sales", new { orderGoodsId = lineId, quantity = 2, type = 0, reason = "不想要了" }).Json();
         Assert.Equal(20m, afterSale.GetProperty("refundMoney").GetDecimal());
         var id = afterSale.GetProperty("id").GetGuid();
+        Assert.Equal(10m, (await _alice.GetAsync($"api/shop/app/after-sales/refund-money?orderGoodsId={lineId}&quantity=3").Json()).GetProperty("refundMoney").GetDecimal());
         await _alice.PutAsJsonAsync($"api/shop/app/after-sales/{id}", new { status = 1 }).Status(HttpStatusCode.Forbidden);
         await _admin.PutAsJsonAsync($"api/shop/app/after-sales/{id}", new { status = 5 }).Status(HttpStatusCode.Forbidden);
         await _admin.PutAsJsonAsync($"api/shop/app/after-sales/{id}", new { status = 1 }).Json();
         await _admin.PutAsJsonAsync($"api/shop/app/after-sales/{id}", new { status = 5 }).Json();
         Assert.Equal(5, (await _alice.GetAsync($"api/shop/app/after-sales/{id}").Json()).GetProperty("status").GetInt32());
-        Assert.Equal(10m, (await _alice.GetAsync($"api/shop/app/after-sales/refund-money?orderGoodsId={lineId}&quantity=3").Json()).GetProperty("refundMoney").GetDecimal());
 
         await _alice.PostAsJsonAsync("api/shop/app/after-sales", new { orderGoodsId = lineId, quantity = 2, type = 0 }).Status(HttpStatusCode.Forbidden);
         await _alice.PostAsJsonAsync("api/shop/app/after-sales", new { orderGoodsId = lineId, quantity = 1, type = 1 }).Status(HttpStatusCode.Forbidden);
         await factory.As(ShopFactory.Bob).GetAsync($"api/shop/app/after-sales/{id}").Status(HttpStatusCode.Forbidden);
         Assert.Contains((await _alice.GetAsync("api/shop/app/after-sales/page?status=5").Json()).GetProperty("items").EnumerateArray(), x => x.GetProperty("id").GetGuid() == id);
+        Assert.Contains((await _admin.GetAsync("api/shop/app/after-sales/page?status=5").Json()).GetProperty("items").EnumerateArray(), x => x.GetProperty("id").GetGuid() == id);
+        Assert.Equal(0, (await factory.As(ShopFactory.Bob).GetAsync("api/shop/app/after-sales/page").Json()).GetProperty("totalCount").GetInt32());
     }
 
     [Fact]

@@ -23,7 +23,7 @@ public class EquityCardTests(ShopFactory factory) : IClassFixture<ShopFactory>
     public async Task Customer_signs_up_and_pays_for_a_card_on_sale()
     {
         var id = await CardAsync("GOLD");
-        Assert.Contains((await _alice.GetAsync("api/shop/app/equity-cards/page").Json()).GetProperty("items").EnumerateArray(), x => x.GetProperty("id").GetGuid() == id);
+        Assert.Contains((await _alice.GetAsync("api/shop/app/equity-cards/page").Json()).GetProperty("items").EnumerateArray(), x => x.GetProperty("id").GetGuid() == id && x.GetProperty("equities").GetArrayLength() == 2);
         var byCode = await _alice.GetAsync("api/shop/app/equity-cards?code=GOLD&inviter=X1").Json();
         Assert.Equal(2, byCode.GetProperty("equities").GetArrayLength());
         Assert.Equal("X1", byCode.GetProperty("inviter").GetString());

@@ -52,7 +52,8 @@ public class OrderTests(ShopFactory factory) : IClassFixture<ShopFactory>
     public async Task Paid_order_is_shipped_and_received()
     {
         var oil = await factory.CreateGoodsAsync("Oil", true, "O-OIL");
-        var id = (await factory.OrderAsync(ShopFactory.Alice, (Sku(oil), 1))).GetProperty("id").GetGuid();
+        var vinegar = await factory.CreateGoodsAsync("Vinegar", true, "O-VINEGAR");
+        var id = (await factory.OrderAsync(ShopFactory.Alice, (Sku(oil), 1), (Sku(vinegar), 1))).GetProperty("id").GetGuid();
         var pay = await _alice.PostAsJsonAsync(Url + "total-order/order-pay-info", new { totalOrderId = id, appId = "baofu" }).Json();
         factory.Services.GetRequiredService<PaymentStandIn>().MarkPaid(pay.GetProperty("tradeNo").GetString());
         Assert.False((await CallbackAsync("wx", pay)).GetProperty("success").GetBoolean());
@@ -61,13 +62,16 @@ public class OrderTests(ShopFactory factory) : IClassFixture<ShopFactory>
 
         await _alice.PutAsJsonAsync($"{Url}total-order/status/{id}", new { status = 4 }).Status(HttpStatusCode.Forbidden);
         await _alice.PutAsJsonAsync($"{Url}total-order/status/{id}", new { status = 3 }).Status(HttpStatusCode.Forbidden);
-        var orderId = (await _alice.GetAsync($"{Url}total-order/{id}").Json()).GetProperty("orders")[0].GetProperty("id").GetGuid();
+        var orders = (await _alice.GetAsync($"{Url}total-order/{id}").Json()).GetProperty("orders");
+        var orderId = orders[0].GetProperty("id").GetGuid();
         await _alice.PutAsJsonAsync($"{Url}order/status/{orderId}", new { status = 2 }).Status(HttpStatusCode.Forbidden);
         await _admin.PutAsJsonAsync($"api/shop/admin/orders/status/{orderId}", new { status = 2 }).Status(HttpStatusCode.Forbidden);
         await _admin.PutAsJsonAsync($"api/shop/admin/orders/price/{orderId}", new { amount = 1m }).Status(HttpStatusCode.Forbidden);
         await _admin.PutAsJsonAsync($"api/shop/admin/orders/status/{orderId}", new { status = 2, logisticsCompany = "SF", logisticsNo = "SF1" }).Json();
+        await _admin.PutAsJsonAsync($"api/shop/admin/orders/status/{orders[1].GetProperty("id")}", new { status = 2, logisticsCompany = "SF", logisticsNo = "SF2" }).Json();
         await _alice.PutAsJsonAsync($"{Url}total-order/address/{id}", new { receiverName = "A", receiverPhone = "1", address = "x" }).Status(HttpStatusCode.Forbidden);
 
+        await _alice.PutAsJsonAsync($"{Url}order/status/{orderId}", new { status = 3 }).Json();
         await _alice.PutAsJsonAsync($"{Url}total-order/status/{id}", new { status = 3 }).Json();
         var page = await _alice.GetAsync($"{Url}total-order/page?status=3").Json();
         Assert.Contains(page.GetProperty("items").EnumerateArray(), x => x.GetProperty("id").GetGuid() == id);

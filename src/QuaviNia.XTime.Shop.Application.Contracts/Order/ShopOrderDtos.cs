@@ -44,6 +44,7 @@ public class GetTotalOrderRequestDto
 {
     public List<OrderLineDto> Lines { get; set; } = [];
     public Guid? UserCouponId { get; set; }
+    public Guid? GroupSolitaireId { get; set; }
 }
 
 public class GetTotalOrderResponseDto
@@ -54,7 +55,6 @@ public class GetTotalOrderResponseDto
 
 public class CreateShopOrderRequestDto : GetTotalOrderRequestDto
 {
-    public Guid? GroupSolitaireId { get; set; }
     public string ReceiverName { get; set; }
     public string ReceiverPhone { get; set; }
     public string Address { get; set; }

@@ -4,7 +4,7 @@ using Volo.Abp.DependencyInjection;
 
 namespace QuaviNia.XTime.Shop.Distribution;
 
-/// <summary>Commission on invitees' orders: made when paid, settled when received, cancelled when refunded or closed.</summary>
+/// <summary>Commission on invitees' orders: made when paid, settled when received, cancelled when refunded.</summary>
 public class DistributionCommissionManager(ShopDbContext db) : ITransientDependency
 {
     /// <summary>The buyer's inviter, an approved and enabled distributor in a group, earns the paid amount × the group's rate.</summary>

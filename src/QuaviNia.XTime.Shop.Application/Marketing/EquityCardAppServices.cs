@@ -63,7 +63,7 @@ public class EquityCardAdminAppService(ShopDbContext db) : ApplicationService, I
         (await SaveAsync(await db.FindEquityCardAsync(id), input)).Adapt<EquityCardsUpdateResponseDto>();
 
     public async Task<PagedResultDto<Dto.Admin.EquityCardsPageResponseDto>> GetPageFunctionAdminAsync(Dto.Admin.EquityCardsPageRequestDto input) =>
-        await db.EquityCards.CardPage(input).ToPagedResultAsync<EquityCard, Dto.Admin.EquityCardsPageResponseDto>(input);
+        await db.CardPageAsync<Dto.Admin.EquityCardsPageResponseDto>(db.EquityCards, input);
 
     public async Task<EquityCardsDto> SelectFunctionAdminAsync(Guid id) => await db.CardDetailAsync<EquityCardsDto>(await db.FindEquityCardAsync(id));
 
@@ -99,7 +99,7 @@ public class EquityCardAdminAppService(ShopDbContext db) : ApplicationService, I
 public class EquityCardsAppService(ShopDbContext db) : ApplicationService, IEquityCardsAppService
 {
     public async Task<PagedResultDto<AppDto.EquityCardsPageResponseDto>> GetPageFunctionAsync(AppDto.EquityCardsPageRequestDto input) =>
-        await db.EquityCards.Where(x => x.Status == EnableStatus.Enabled).CardPage(input).ToPagedResultAsync<EquityCard, AppDto.EquityCardsPageResponseDto>(input);
+        await db.CardPageAsync<AppDto.EquityCardsPageResponseDto>(db.EquityCards.Where(x => x.Status == EnableStatus.Enabled), input);
 
     public Task<PagedResultDto<AppDto.EquityCardsPageResponseDto>> GetPageFunctionAsyncTest(AppDto.EquityCardsPageRequestDto input) => GetPageFunctionAsync(input);
 
@@ -278,9 +278,16 @@ public static class EquityCardQueries
     public static async Task<EquityCard> FindEquityCardAsync(this ShopDbContext db, Guid id) =>
         await db.EquityCards.FindAsync(id) ?? throw new UserFriendlyException("权益卡不存在");
 
-    public static IQueryable<EquityCard> CardPage(this IQueryable<EquityCard> cards, Dto.Admin.EquityCardsPageRequestDto input) =>
-        cards.WhereIf(!string.IsNullOrWhiteSpace(input.Name), x => x.Name.Contains(input.Name))
-            .WhereIf(input.Status.HasValue, x => x.Status == input.Status).OrderByDescending(x => x.CreationTime);
+    /// <summary>The requested page of cards, each with its equities as the detail gives them.</summary>
+    public static async Task<PagedResultDto<T>> CardPageAsync<T>(this ShopDbContext db, IQueryable<EquityCard> cards, Dto.Admin.EquityCardsPageRequestDto input) where T : EquityCardsDto
+    {
+        var page = await cards.WhereIf(!string.IsNullOrWhiteSpace(input.Name), x => x.Name.Contains(input.Name))
+            .WhereIf(input.Status.HasValue, x => x.Status == input.Status).OrderByDescending(x => x.CreationTime).ToPagedResultAsync<EquityCard, T>(input);
+        var ids = page.Items.SelectMany(x => x.EquityIds).ToList();
+        var equities = (await db.Equities.Where(x => ids.Contains(x.Id)).ToListAsync()).Adapt<List<GetEquityResponseDto>>();
+        foreach (var item in page.Items) item.Equities = equities.Where(x => item.EquityIds.Contains(x.Id)).ToList();
+        return page;
+    }
 
     /// <summary>The card with the names of its equities.</summary>
     public static async Task<T> CardDetailAsync<T>(this ShopDbContext db, EquityCard card) where T : EquityCardsDto

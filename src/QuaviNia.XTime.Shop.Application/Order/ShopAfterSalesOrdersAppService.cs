@@ -25,12 +25,12 @@ public class ShopAfterSalesOrdersAppService(ShopDbContext db, ICurrentUser curre
         var line = await FindLineAsync(input.OrderGoodsId);
         if (!AllowedTypes(line).Contains(input.Type)) throw new UserFriendlyException("该订单不支持此售后类型");
         var open = await db.AfterSalesOrders.Where(x => x.OrderGoodsId == line.Id && x.Status != AfterSaleStatus.Refused).SumAsync(x => x.Quantity);
-        if (input.Quantity <= 0 || input.Quantity > line.Quantity - open) throw new UserFriendlyException("售后数量超出可申请数量");
+        if (input.Quantity > line.Quantity - open) throw new UserFriendlyException("售后数量超出可申请数量");
         var afterSale = input.Adapt<ShopAfterSalesOrder>();
         afterSale.Id = Guid.NewGuid();
         afterSale.UserId = currentUser.Id.Value;
         afterSale.AfterSaleNo = $"AS{DateTime.Now:yyyyMMddHHmmssfff}{Random.Shared.Next(1000, 9999)}";
-        afterSale.RefundMoney = RefundMoney(line, input.Quantity);
+        afterSale.RefundMoney = await RefundMoneyAsync(line, input.Quantity);
         afterSale.OrderGoods = line;
         db.AfterSalesOrders.Add(afterSale);
         await db.SaveChangesAsync();
@@ -38,10 +38,10 @@ public class ShopAfterSalesOrdersAppService(ShopDbContext db, ICurrentUser curre
     }
 
     public async Task<OrderGoodRefundMoneyResponseDto> OrderGoodRefundMoneyAsync(OrderGoodRefundMoneyRequestDto input) =>
-        new() { RefundMoney = RefundMoney(await FindLineAsync(input.OrderGoodsId), input.Quantity) };
+        new() { RefundMoney = await RefundMoneyAsync(await FindLineAsync(input.OrderGoodsId), input.Quantity) };
 
     public async Task<PagedResultDto<AfterSalesOrderPageResponseDto>> GetAfterSalesOrderPageAsync(AfterSalesOrderPageRequestDto input) =>
-        await db.AfterSalesOrders.Include(x => x.OrderGoods).Where(x => x.UserId == currentUser.Id)
+        await db.AfterSalesOrders.Include(x => x.OrderGoods).WhereIf(!await merchant.IsMerchantAsync(), x => x.UserId == currentUser.Id)
             .WhereIf(input.Status.HasValue, x => x.Status == input.Status).OrderByDescending(x => x.CreationTime)
             .ToPagedResultAsync<ShopAfterSalesOrder, AfterSalesOrderPageResponseDto>(input);
 
@@ -70,7 +70,6 @@ public class ShopAfterSalesOrdersAppService(ShopDbContext db, ICurrentUser curre
         }
         if (input.Status == AfterSaleStatus.Refunded)
         {
-            afterSale.OrderGoods.RefundedQuantity += afterSale.Quantity;
             afterSale.OrderGoods.RefundAmount += afterSale.RefundMoney;
             await commissionManager.SetStatusAsync(afterSale.OrderGoods.Order.TotalOrderId, CommissionStatus.Cancelled);
         }
@@ -105,10 +104,11 @@ public class ShopAfterSalesOrdersAppService(ShopDbContext db, ICurrentUser curre
     private static List<AfterSaleType> AllowedTypes(ShopOrderGoods line) =>
         line.Order.Status == OrderStatus.Paid ? [AfterSaleType.RefundOnly] : [AfterSaleType.RefundOnly, AfterSaleType.ReturnAndRefund];
 
-    /// <summary>Price × quantity, no more than what was paid for the line (its discount off) less what is already refunded.</summary>
-    private static decimal RefundMoney(ShopOrderGoods line, int quantity)
+    /// <summary>Price × quantity, no more than what was paid for the line (its discount off) less what its refunded and open after-sales orders take back.</summary>
+    private async Task<decimal> RefundMoneyAsync(ShopOrderGoods line, int quantity)
     {
         if (quantity <= 0 || quantity > line.Quantity) throw new UserFriendlyException("退款数量无效");
-        return Math.Min(line.Price * quantity, line.Price * line.Quantity - line.DiscountAmount - line.RefundAmount);
+        var taken = (await db.AfterSalesOrders.Where(x => x.OrderGoodsId == line.Id && x.Status != AfterSaleStatus.Refused).Select(x => x.RefundMoney).ToListAsync()).Sum();
+        return Math.Min(line.Price * quantity, line.Price * line.Quantity - line.DiscountAmount - taken);
     }
 }

@@ -35,11 +35,7 @@ public class ShopOrderManager(ShopDbContext db, ShopCouponManager couponManager,
             }
         }
         SyncTotal(order.TotalOrder, status);
-        if (order.TotalOrder.Status is OrderStatus.Cancelled or OrderStatus.Closed)
-        {
-            await couponManager.ReleaseAsync(order.TotalOrderId);
-            await commissionManager.SetStatusAsync(order.TotalOrderId, CommissionStatus.Cancelled);
-        }
+        if (order.TotalOrder.Status is OrderStatus.Cancelled or OrderStatus.Closed) await couponManager.ReleaseAsync(order.TotalOrderId);
         if (order.TotalOrder.Status == OrderStatus.Completed) await commissionManager.SetStatusAsync(order.TotalOrderId, CommissionStatus.Settled);
     }
 

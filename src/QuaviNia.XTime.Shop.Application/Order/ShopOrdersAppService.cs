@@ -40,7 +40,7 @@ public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, Sh
     {
         var total = await FindTotalAsync(totalOrderId);
         CheckCustomerStatus(input.Status);
-        foreach (var order in total.Orders.Where(x => x.Status < OrderStatus.Cancelled).ToList())
+        foreach (var order in total.Orders.Where(x => x.Status < input.Status).ToList())
         {
             await orderManager.ChangeStatusAsync(order, input.Status);
         }
@@ -84,8 +84,6 @@ public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, Sh
     {
         if (string.IsNullOrWhiteSpace(input.ReceiverName) || string.IsNullOrWhiteSpace(input.ReceiverPhone) || string.IsNullOrWhiteSpace(input.Address))
             throw new UserFriendlyException("收货地址不能为空");
-        if (input.GroupSolitaireId.HasValue && !await db.GroupSolitaires.AnyAsync(x => x.Id == input.GroupSolitaireId && x.IsPublic && x.Status == EnableStatus.Enabled))
-            throw new UserFriendlyException("接力拼不存在或未发布");
         var totalOrderId = Guid.NewGuid();
         var orders = await BuildOrdersAsync(input, totalOrderId);
         var total = new ShopTotalOrder
@@ -154,9 +152,11 @@ public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, Sh
         if (status is not (OrderStatus.Cancelled or OrderStatus.Completed)) throw new UserFriendlyException("当前订单状态不允许此操作");
     }
 
-    /// <summary>Prices the lines from their SKUs less the coupon named, one sub-order per supplier; unlisted goods or short stock are refused.</summary>
+    /// <summary>Prices the lines from their SKUs, or the relay's price where the named relay sells the SKU, less the coupon named, one sub-order per supplier; unlisted goods or short stock are refused.</summary>
     private async Task<List<ShopOrder>> BuildOrdersAsync(GetTotalOrderRequestDto input, Guid totalOrderId)
     {
+        var relay = input.GroupSolitaireId.HasValue ? await db.GroupSolitaires.Include(x => x.Skus)
+            .FirstOrDefaultAsync(x => x.Id == input.GroupSolitaireId && x.IsPublic && x.Status == EnableStatus.Enabled) ?? throw new UserFriendlyException("接力拼不存在或未发布") : null;
         var lines = input.Lines.GroupBy(x => x.SkuId).Select(g => new OrderLineDto { SkuId = g.Key, Quantity = g.Sum(x => x.Quantity) }).ToList();
         if (lines.Count == 0 || lines.Any(x => x.Quantity <= 0)) throw new UserFriendlyException("请选择商品和数量");
         var ids = lines.Select(x => x.SkuId).ToList();
@@ -168,7 +168,7 @@ public class ShopOrdersAppService(ShopDbContext db, ICurrentUser currentUser, Sh
             return (sku.Goods.SupplierId, Line: new ShopOrderGoods
             {
                 Id = Guid.NewGuid(), GoodsId = sku.GoodsId, SkuId = sku.Id, GoodsName = sku.Goods.Name, SpecName = sku.SpecName,
-                Price = sku.Price, Quantity = line.Quantity
+                Price = relay?.Skus.FirstOrDefault(x => x.SkuId == sku.Id)?.Price ?? sku.Price, Quantity = line.Quantity
             });
         }).ToList();
         if (input.UserCouponId.HasValue)

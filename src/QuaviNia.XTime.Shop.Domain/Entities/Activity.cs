@@ -18,7 +18,6 @@ public class ShopGroupSolitaire
 public class ShopGroupSolitaireSku
 {
     public Guid Id { get; set; }
-    public Guid GroupSolitaireId { get; set; }
     public Guid SkuId { get; set; }
     public decimal Price { get; set; }
 }
@@ -46,7 +45,6 @@ public class ProbabilityGame
 public class ProbabilityGamePrize
 {
     public Guid Id { get; set; }
-    public Guid GameId { get; set; }
     public string Name { get; set; }
     public int Stock { get; set; }
     public decimal Probability { get; set; }

@@ -67,7 +67,7 @@ public class EquityCardPromoter
     public Guid Id { get; set; }
     public Guid UserId { get; set; }
     public string UserName { get; set; }
-    public EnableStatus Status { get; set; } = EnableStatus.Enabled;
+    public EnableStatus Status { get; set; }
     public string PromotionCode { get; set; }
     public DateTime CreationTime { get; set; } = DateTime.Now;
 }

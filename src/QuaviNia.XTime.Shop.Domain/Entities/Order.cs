@@ -52,7 +52,6 @@ public class ShopOrderGoods
     public decimal Price { get; set; }
     public int Quantity { get; set; }
     public decimal DiscountAmount { get; set; }
-    public int RefundedQuantity { get; set; }
     public decimal RefundAmount { get; set; }
 }
 
