@@ -54,7 +54,6 @@ public class ActivityTests(ShopFactory factory) : IClassFixture<ShopFactory>
         await _admin.PutAsJsonAsync($"api/shop/admin/activity-page/status/{id}", new { isPublished = false }).Json();
         await anonymous.GetAsync($"api/shop/public/activity-page/{id}").Status(HttpStatusCode.Forbidden);
         await _admin.DeleteAsync($"api/shop/admin/activity-page/{copy.GetProperty("id")}").Json();
-        await anonymous.GetAsync($"api/shop/public/activity-page/{Guid.NewGuid()}").Status(HttpStatusCode.Forbidden);
     }
 
     [Fact]

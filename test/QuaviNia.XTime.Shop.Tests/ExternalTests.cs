@@ -34,16 +34,20 @@ public class ExternalTests(ShopFactory factory) : IClassFixture<ShopFactory>
         Assert.Equal(2, (await _admin.GetAsync(MallAdmin + "category").Json()).GetArrayLength());
         Assert.Equal("有机茶叶", (await _admin.GetAsync(MallAdmin + "detail/LM1002").Json()).GetProperty("title").GetString());
 
-        var render = JsonDocument.Parse(await anonymous.PostAsJsonAsync(Mall + "distribution-order", new { lmItemId = "LM1002", skuId = "S2", quantity = 2 }).Status(HttpStatusCode.OK)).RootElement;
+        var (alice, line) = (factory.As(ShopFactory.Alice), new { lmItemId = "LM1002", skuId = "S2", quantity = 2 });
+        var render = JsonDocument.Parse(await anonymous.PostAsJsonAsync(Mall + "distribution-order", line).Status(HttpStatusCode.OK)).RootElement;
         Assert.Equal(176m, render.GetProperty("totalAmount").GetDecimal());
-        await anonymous.PostAsJsonAsync(Mall + "order", new { lmItemId = "LM1002", skuId = "S9", quantity = 1 }).Status(HttpStatusCode.Forbidden);
-        var tradeId = await anonymous.PostAsJsonAsync(Mall + "order", new { lmItemId = "LM1002", skuId = "S2", quantity = 2 }).Status(HttpStatusCode.OK);
-        Assert.Equal(1, (await anonymous.GetAsync(Mall + "order-list").Json()).GetProperty("totalCount").GetInt32());
+        await alice.PostAsJsonAsync(Mall + "order", new { lmItemId = "LM1002", skuId = "S9", quantity = 1 }).Status(HttpStatusCode.Forbidden);
+        var tradeId = await alice.PostAsJsonAsync(Mall + "order", line).Status(HttpStatusCode.OK);
+        Assert.Equal(1, (await alice.GetAsync(Mall + "order-list").Json()).GetProperty("totalCount").GetInt32());
 
-        await anonymous.GetAsync($"{Mall}confirm?distributionTradeId={tradeId}").Status(HttpStatusCode.Forbidden);
-        Assert.True((await anonymous.PostAsJsonAsync(MallAdmin + "callback/order", new { distributionTradeId = tradeId, status = "PAID" }).Json()).GetProperty("success").GetBoolean());
+        var confirm = $"{Mall}confirm?distributionTradeId={tradeId}";
+        foreach (var call in new[] { anonymous.PostAsJsonAsync(Mall + "order", line), anonymous.GetAsync(Mall + "order-list"), anonymous.GetAsync(confirm) })
+            await call.Status(HttpStatusCode.Unauthorized);
+        await alice.GetAsync(confirm).Status(HttpStatusCode.Forbidden);
+        Assert.True((await anonymous.PostAsJsonAsync(MallAdmin + "callback/order-status", new { distributionTradeId = tradeId, status = "PAID" }).Json()).GetProperty("success").GetBoolean());
         await anonymous.PostAsJsonAsync(MallAdmin + "callback/order-logistics", new { distributionTradeId = tradeId, logisticsNo = "YT9" }).Json();
-        Assert.Equal("SUCCESS", await anonymous.GetAsync($"{Mall}confirm?distributionTradeId={tradeId}").Status(HttpStatusCode.OK));
+        Assert.Equal("SUCCESS", await alice.GetAsync(confirm).Status(HttpStatusCode.OK));
         Assert.Equal($"{tradeId},LM1002,S2,2,176,CONFIRMED", (await _admin.GetAsync(MallAdmin + "distribution-bill/page").Json()).GetProperty("items")[0].GetString());
 
         await anonymous.PostAsJsonAsync(MallAdmin + "callback/goods-sku", new { lmItemId = "LM1002", skuId = "S2", price = 80m, stock = 9 }).Json();

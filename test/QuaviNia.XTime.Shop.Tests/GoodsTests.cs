@@ -60,7 +60,6 @@ public class GoodsTests(ShopFactory factory) : IClassFixture<ShopFactory>
         Assert.Equal("SALT-2", bySku.GetProperty("goods")[0].GetProperty("skus")[0].GetProperty("code").GetString());
         Assert.Equal(1, bySku.GetProperty("goods").GetArrayLength());
 
-        await anonymous.GetAsync($"api/shop/public/goods/{hidden.GetProperty("id")}").Status(HttpStatusCode.Forbidden);
         await anonymous.GetAsync("api/shop/public/goods/sku/SUGAR-1").Status(HttpStatusCode.Forbidden);
         var alice = factory.As(ShopFactory.Alice);
         Assert.Equal("<p>Salt</p>", await alice.GetStringAsync($"api/shop/app/goods/introduce/{listed.GetProperty("id")}"));

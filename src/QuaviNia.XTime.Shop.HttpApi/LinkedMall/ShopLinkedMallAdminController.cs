@@ -62,7 +62,7 @@ public class ShopLinkedMallAdminController : ShopController
     /// <param name="input"></param>
     /// <returns></returns>
     [AllowAnonymous]
-    [HttpPost("callback/order")]
+    [HttpPost("callback/order-status")]
     public async Task<DistributionResponseDto> SyncDistributionStatusAsync(SyncDistributionStatusRequestDto input)
     {
         return await _shopLinkedMallAdminAppService.SyncDistributionStatusAsync(input).ConfigureAwait(false);
@@ -74,7 +74,7 @@ public class ShopLinkedMallAdminController : ShopController
     /// <param name="input"></param>
     /// <returns></returns>
     [AllowAnonymous]
-    [HttpPost("callback/order-status")]
+    [HttpPost("callback/order")]
     public async Task<DistributionResponseDto> SyncDistributionOrderInfoAsync(SyncDistributionOrderInfoRequestDto input)
     {
         return await _shopLinkedMallAdminAppService.SyncDistributionOrderInfoAsync(input).ConfigureAwait(false);

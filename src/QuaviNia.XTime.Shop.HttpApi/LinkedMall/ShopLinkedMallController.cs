@@ -40,7 +40,6 @@ public class ShopLinkedMallController : ShopController
     /// </summary>
     /// <param name="input"></param>
     /// <returns></returns>
-    [AllowAnonymous]
     [HttpPost("order")]
     public async Task<string> ApplyCreateDistributionOrderAsync(CreateDistributionOrderRequestDto input)
     {
@@ -51,7 +50,6 @@ public class ShopLinkedMallController : ShopController
     /// 查询订单列表
     /// </summary>
     /// <returns></returns>
-    [AllowAnonymous]
     [HttpGet("order-list")]
     public async Task<dynamic> QueryOrderList4DistributionAsync(QueryOrderList4DistributionRequestDto input)
     {
@@ -63,7 +61,6 @@ public class ShopLinkedMallController : ShopController
     /// </summary>
     /// <param name="distributionTradeId"></param>
     /// <returns></returns>
-    [AllowAnonymous]
     [HttpGet("confirm")]
     public async Task<string> ConfirmDisburse4DistributionAsync(string distributionTradeId)
     {
