@@ -42,8 +42,9 @@ public class ExternalTests(ShopFactory factory) : IClassFixture<ShopFactory>
         Assert.Equal(1, (await alice.GetAsync(Mall + "order-list").Json()).GetProperty("totalCount").GetInt32());
 
         var confirm = $"{Mall}confirm?distributionTradeId={tradeId}";
-        foreach (var call in new[] { anonymous.PostAsJsonAsync(Mall + "order", line), anonymous.GetAsync(Mall + "order-list"), anonymous.GetAsync(confirm) })
-            await call.Status(HttpStatusCode.Unauthorized);
+        await anonymous.PostAsJsonAsync(Mall + "order", line).Status(HttpStatusCode.Unauthorized);
+        await anonymous.GetAsync(Mall + "order-list").Status(HttpStatusCode.Unauthorized);
+        await anonymous.GetAsync(confirm).Status(HttpStatusCode.Unauthorized);
         await alice.GetAsync(confirm).Status(HttpStatusCode.Forbidden);
         Assert.True((await anonymous.PostAsJsonAsync(MallAdmin + "callback/order-status", new { distributionTradeId = tradeId, status = "PAID" }).Json()).GetProperty("success").GetBoolean());
         await anonymous.PostAsJsonAsync(MallAdmin + "callback/order-logistics", new { distributionTradeId = tradeId, logisticsNo = "YT9" }).Json();
