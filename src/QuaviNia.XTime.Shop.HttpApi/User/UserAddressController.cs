@@ -1,4 +1,6 @@
 using Microsoft.AspNetCore.Mvc;
+using System;
+using System.Threading.Tasks;
 using Volo.Abp;
 using Volo.Abp.Application.Dtos;
 using Volo.Abp.Auditing;
@@ -11,9 +13,9 @@ namespace QuaviNia.XTime.Shop.User
     /// Every action sits under the class-level "Shop.UserAddress" policy; actions that add their
     /// own Authorize need both policies to pass.
     /// </summary>
-    [Microsoft.AspNetCore.Mvc.Area("shop")]
+    [Area("shop")]
     [RemoteService(Name = "Shop")]
-    [Microsoft.AspNetCore.Mvc.Route("api/shop/app/user-address")]
+    [Route("api/shop/app/user-address")]
     [Authorize("Shop.UserAddress")]
     public class UserAddressController : ShopController
     {
@@ -26,11 +28,11 @@ namespace QuaviNia.XTime.Shop.User
         /// The route is "api/shop/app/user-address/page" over GET, so the paging input binds from
         /// the query string.
         /// </summary>
-        [Microsoft.AspNetCore.Mvc.Route("page")]
+        [Route("page")]
         [
-            Microsoft.AspNetCore.Mvc.HttpGet
+            HttpGet
         ]
-        public async System.Threading.Tasks.Task<QuaviNia.XTime.ResponseData<Volo.Abp.Application.Dtos.PagedResultDto<UserAddressesPageResponseDto>>> GetUserAddressesPageAsync(UserAddressesPageRequestDto input)
+        public async Task<ResponseData<PagedResultDto<UserAddressesPageResponseDto>>> GetUserAddressesPageAsync(UserAddressesPageRequestDto input)
         {
             // No action-level policy here, so listing only needs the class-level
             // "Shop.UserAddress" permission.
@@ -39,9 +41,9 @@ namespace QuaviNia.XTime.Shop.User
 
        [
            Authorize("Shop.UserAddress.Create"),
-           Microsoft.AspNetCore.Mvc.HttpPost
+           HttpPost
        ]
-        public async System.Threading.Tasks.Task<QuaviNia.XTime.ResponseData<UserAddressesCreateUpdateResponseDto>> CreateUserAddressesAsync(UserAddressesCreateRequestDto input)
+        public async Task<ResponseData<UserAddressesCreateUpdateResponseDto>> CreateUserAddressesAsync(UserAddressesCreateRequestDto input)
         {
             return await _userAddressesAppService.CreateUserAddressesAsync(input).ConfigureAwait(false);
         }
@@ -52,10 +54,10 @@ namespace QuaviNia.XTime.Shop.User
        /// </summary>
        [
            Authorize("Shop.UserAddress.Update"),
-           Microsoft.AspNetCore.Mvc.Route("{addressId}"),
-           Microsoft.AspNetCore.Mvc.HttpPut
+           Route("{addressId}"),
+           HttpPut
        ]
-        public async System.Threading.Tasks.Task<QuaviNia.XTime.ResponseData<UserAddressesCreateUpdateResponseDto>> UpdateUserAddressesAsync(System.Guid addressId, UserAddressesUpdateRequestDto input)
+        public async Task<ResponseData<UserAddressesCreateUpdateResponseDto>> UpdateUserAddressesAsync(Guid addressId, UserAddressesUpdateRequestDto input)
         {
             return await _userAddressesAppService.UpdateUserAddressesAsync(addressId, input).ConfigureAwait(false);
         }
@@ -65,10 +67,10 @@ namespace QuaviNia.XTime.Shop.User
        /// </summary>
        [
            Authorize("Shop.UserAddress.Delete"),
-           Microsoft.AspNetCore.Mvc.Route("{addressId}"),
-           Microsoft.AspNetCore.Mvc.HttpDelete
+           Route("{addressId}"),
+           HttpDelete
        ]
-        public async System.Threading.Tasks.Task<QuaviNia.XTime.ResponseData<UserAddressesCreateUpdateResponseDto>> DeleteUserAddressesAsync(System.Guid addressId)
+        public async Task<ResponseData<UserAddressesCreateUpdateResponseDto>> DeleteUserAddressesAsync(Guid addressId)
         {
             return await _userAddressesAppService.DeleteUserAddressesAsync(addressId).ConfigureAwait(false);
         }
@@ -77,9 +79,9 @@ namespace QuaviNia.XTime.Shop.User
         /// Viewing one address, like listing, needs only the class-level permission, unlike create,
         /// update and delete.
         /// </summary>
-        [Microsoft.AspNetCore.Mvc.Route("{addressId}"),
-        Microsoft.AspNetCore.Mvc.HttpGet]
-        public async System.Threading.Tasks.Task<QuaviNia.XTime.ResponseData<UserAddressesDto>> GetUserAddressesAsync(System.Guid addressId)
+        [Route("{addressId}"),
+        HttpGet]
+        public async Task<ResponseData<UserAddressesDto>> GetUserAddressesAsync(Guid addressId)
         {
             return await _userAddressesAppService.GetUserAddressesAsync(addressId).ConfigureAwait(false);
         }
