@@ -76,7 +76,7 @@ namespace QuaviNia.XTime.Shop.Marketing
         [Route("distribution-statistic-export")]
         [HttpGet]
         [Authorize("Shop.Admin.EquityCardDistributionStatistic")]
-        public async Task<Microsoft.AspNetCore.Mvc.IActionResult> ExcelExportDistributionStatisticAsync(EquityCardDistributionStatisticPageRequestDto input)
+        public async Task<IActionResult> ExcelExportDistributionStatisticAsync(EquityCardDistributionStatisticPageRequestDto input)
         {
             // Takes the same filter DTO as the paged statistics endpoint so an export matches the
             // listed rows; the service builds the whole IActionResult, including the file
